@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Xml.Serialization;
+using System;
+
+[System.Serializable]
+[XmlRoot("characterVO")]
+public class CharacterVO {
+
+	/// <summary>
+	/// Activity flags are ignored by XML, so every pet state starts false after a load.
+	/// </summary>
+	[XmlIgnore]
+	public bool isSleeping;
+
+	[XmlIgnore]
+	public bool isPlaying;
+
+	[XmlIgnore]
+	public bool isDancing;
+
+	[XmlIgnore]
+	public bool isSitDown;
+
+	[XmlIgnore]
+	public bool isEating;
+
+	[XmlIgnore]
+	public bool isShowing;
+
+	[XmlIgnore]
+	public bool isLaught;
+
+	/// <summary>
+	/// MinValue marks data that has never been updated; see CharacterProxy.listenCharacter.
+	/// </summary>
+	public DateTime dateUpdate = DateTime.MinValue;
+
+	public float musicPercentage = 100;
+	public float happyPercentage = 100;
+	public float showerPercentage = 100;
+	public float hungryPercentage = 100;
+	public float sleepPercentage = 100;
+
+	public CharacterVO(){}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+    float deltaTime = 0.0f;
+    
+    void Update()
+    {
+        // Exponential moving average: each frame moves the estimate 10% toward the latest frame
+        // time, so the readout is smoothed over roughly the last ten frames.
+        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+    }
+    
+    void OnGUI()
+    {
+        int w = Screen.width, h = Screen.height;
+        GUIStyle style = new GUIStyle();
+        Rect rect = new Rect(0, 0, w, h*2/100);
+        style.alignment = TextAnchor.UpperLeft;
+        style.fontSize = h*2/100;
+        style.normal.textColor = new Color (0.0f, 0.0f, 0.5f, 1.0f);
+        float msec = deltaTime * 1000.0f;
+        // Derived from the smoothed frame time, so 0.0166 s shows as about 60 fps.
+        float fps = 1.0f / deltaTime;
+        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+        GUI.Label(rect, text, style);
+    }
+}

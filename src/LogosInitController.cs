@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections;
+
+public class LogosInitController : MonoBehaviour
+{
+	public Transform logosTransform;
+
+	// Use this for initialization
+	void Start ()
+	{
+		Application.targetFrameRate = 60;
+		StartCoroutine (hideLogos ());
+
+	}
+
+
+	IEnumerator hideLogos(){
+		yield return new WaitForSeconds (2);
+		// Scene 1 loads after a fixed two-second wait; scene 1 is also what
+		// HomeGamesSection.onPressExit loads.
+		Application.LoadLevel (1);
+	}
+}

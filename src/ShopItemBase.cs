@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base type used to hold shop rows in a list.
+/// </summary>
+public class ShopItemBase : MonoBehaviour {
+	
+}
