@@ -1,0 +1,8 @@
+/// <summary>
+/// The studio's shared library namespace. GameParejasController imports it but uses nothing from
+/// it, so it only needs to exist.
+/// </summary>
+namespace CoreLibrary {
+	internal static class CoreLibraryInfo {
+	}
+}
