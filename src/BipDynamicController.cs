@@ -64,7 +64,8 @@ public class BipDynamicController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// BipController's rule: shower, then sleep, then hunger under 12.5 are bad; otherwise the mean
+	/// BipController's rule: shower, then sleep, then hunger are bad at 12.5, the floor that
+	/// CharacterProxy never lets a need pass (so "under" could never be reached); otherwise the mean
 	/// of music and happiness picks the idle. A one-shot on show, or a held pet, blocks it unless
 	/// force is set.
 	/// </summary>
@@ -75,17 +76,17 @@ public class BipDynamicController : MonoBehaviour {
 
 		CharacterVO characterVO = CharacterProxy.GetInstance ().characterVO;
 
-		if (characterVO.showerPercentage < 12.5) {
+		if (characterVO.showerPercentage <= 12.5) {
 			isShowerBad = true;
 			isSleepBad = false;
 			isHungryBad = false;
 			activateAnimByPrefab (CommonConstants.kAnimationShowerBad, true);
-		} else if (characterVO.sleepPercentage < 12.5) {
+		} else if (characterVO.sleepPercentage <= 12.5) {
 			isShowerBad = false;
 			isSleepBad = true;
 			isHungryBad = false;
 			activateAnimByPrefab (CommonConstants.kAnimationSleepBad, true);
-		} else if (characterVO.hungryPercentage < 12.5) {
+		} else if (characterVO.hungryPercentage <= 12.5) {
 			isShowerBad = false;
 			isSleepBad = false;
 			isHungryBad = true;

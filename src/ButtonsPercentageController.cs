@@ -34,7 +34,7 @@ public class ButtonsPercentageController : MonoBehaviour {
 
 		// The hint shows while the pet is dirty and the shower room has not been visited yet.
 		if (tutorialShowerBadGO != null) {
-			bool isShow = !UserProxy.GetInstance ().userVO.isShowTutorialShowerBad && characterVO.showerPercentage < 12.5f;
+			bool isShow = !UserProxy.GetInstance ().userVO.isShowTutorialShowerBad && characterVO.showerPercentage <= 12.5f;
 			if (tutorialShowerBadGO.activeSelf != isShow) {
 				tutorialShowerBadGO.SetActive (isShow);
 			}
@@ -75,7 +75,7 @@ public class ButtonsPercentageController : MonoBehaviour {
 		if (tutorialShowerBadGO != null) {
 			tutorialShowerBadGO.SetActive (false);
 		}
-		if (CharacterProxy.GetInstance ().characterVO.showerPercentage < 12.5f) {
+		if (CharacterProxy.GetInstance ().characterVO.showerPercentage <= 12.5f) {
 			UserProxy.GetInstance ().userVO.isShowTutorialShowerBad = true;
 			UserProxy.GetInstance ().saveUserVO ();
 		}
