@@ -141,7 +141,7 @@ public static class GameHost {
 	}
 
 	static Camera camera() {
-		GameObject go = make("Main Camera");
+		GameObject go = make("main_camera");
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0, 0, -10);
 		Camera camera = go.AddComponent<Camera>();
@@ -151,7 +151,7 @@ public static class GameHost {
 	}
 
 	static Transform uiRoot() {
-		GameObject root = make("UI Root");
+		GameObject root = make("ui_root");
 		root.AddComponent<UIRoot>();
 		root.AddComponent<UIPanel>();
 		return root.transform;

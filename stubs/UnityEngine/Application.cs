@@ -10,7 +10,8 @@ namespace UnityEngine
 	{
 		public static int loadedLevel => Engine.loadedLevel;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string persistentDataPath => Engine.PersistentDataPath;
+		/// <summary>The save folder (set by the host through Engine.PersistentDataPath); it exists once asked for.</summary>
+		public static string persistentDataPath { get { var p = Engine.PersistentDataPath; Directory.CreateDirectory(p); return p; } }
 		/// <summary>Loads the scene at the end of the frame.</summary>
 		public static void LoadLevel(int index) => Engine.RequestLoad(index, null);
 		/// <summary>Loads the scene at the end of the frame; the operation is done from the next frame.</summary>

@@ -16,7 +16,7 @@ namespace UnityEngine
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src is null) return CloneAsset(original);
-			var map = new Dictionary<Object, Object>();
+			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy;
 			Engine.deferDepth++;
 			try

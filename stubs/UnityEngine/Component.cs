@@ -87,7 +87,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
-			if (destroyed || go == null || go.isAsset || !go.activeInHierarchy)
+			if (destroyed || go is null || go.isAsset || go.dying || !go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;

@@ -128,7 +128,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			if (!Playable) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			if (m_Clip == null) return;
 			if (!paused) position = 0;
 			playing = true;
@@ -140,9 +140,11 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
-			if (clip == null || !isActiveAndEnabled) return;
+			if (clip == null || !Playable) return;
 			oneShots.Add((clip, clip.length));
 		}
+
+		bool Playable => enabled && gameObject.activeInHierarchy && !gameObject.isAsset;
 
 		internal override void EngineEnable() { if (m_PlayOnAwake && m_Clip != null) Play(); }
 		internal override void EngineDisable() => Stop();

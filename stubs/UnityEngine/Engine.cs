@@ -40,7 +40,7 @@ namespace UnityEngine
 		internal static bool AssetMode => assetDepth > 0;
 		static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<Component> behaviours = new List<Component>();
-		static readonly HashSet<Component> behaviourSet = new HashSet<Component>();
+		static readonly HashSet<Component> behaviourSet = new HashSet<Component>(ReferenceEqualityComparer.Instance);
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
 		static int? pendingLoad;
@@ -226,13 +226,17 @@ namespace UnityEngine
 		// ---- lifecycle
 		internal static void Refresh(GameObject g)
 		{
-			if (deferDepth > 0 || ReferenceEquals(g, null) || g.isAsset || g.destroyed) return;
-			foreach (var c in g.components.ToArray()) RefreshComponent(c);
+			if (deferDepth > 0 || ReferenceEquals(g, null) || g.isAsset || g.destroyed || g.dying) return;
+			// the engine's components come up before the scripts and go down after them
+			bool up = g.activeInHierarchy;
+			var comps = g.components.ToArray();
+			foreach (var c in comps) if ((c is MonoBehaviour) != up) RefreshComponent(c);
+			foreach (var c in comps) if ((c is MonoBehaviour) == up) RefreshComponent(c);
 			foreach (var ch in g.transform.children.ToArray()) Refresh(ch.gameObject);
 		}
 		internal static void RefreshComponent(Component c)
 		{
-			if (deferDepth > 0 || c.destroyed || !c.HasLifecycle || c.go == null || c.go.isAsset || c.go.destroyed) return;
+			if (deferDepth > 0 || c.destroyed || !c.HasLifecycle || c.go is null || c.go.isAsset || c.go.destroyed || c.go.dying) return;
 			bool active = c.go.activeInHierarchy;
 			if (active && !c.awoken)
 			{
@@ -315,6 +319,7 @@ namespace UnityEngine
 			var all = new List<GameObject>();
 			void Collect(GameObject x) { all.Add(x); foreach (var ch in x.transform.children.ToArray()) Collect(ch.gameObject); }
 			Collect(g);
+			foreach (var x in all) x.dying = true;
 			foreach (var x in all)
 				foreach (var c in x.components.ToArray())
 					if (c.live && !c.destroyed) { c.live = false; c.EngineDisable(); }

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool dontDestroyOnLoad;
+		internal bool dontDestroyOnLoad, dying;
 		internal readonly bool isAsset;
 		bool activeFlag = true;
 		readonly Transform trans;
