@@ -314,6 +314,7 @@ public static class GameHost {
 		zzzs.touchZSound = sound("audios/fx_pop");
 		zzzs.templateExplosion = prefab("Prefabs/explosion").transform;
 		sleep.zzzsController = zzzs;
+		sleep.btnTemp = make("button_temp", sleep.transform).AddComponent<ButtonControllerEasyTouch>();
 
 		controller.blockTouchesPanel = make("block_touches", ui, 0, 0, false);
 		controller.panelTutorial = make("tutorial", ui);
