@@ -126,17 +126,21 @@ namespace UnityEngine
 			endOfFrame = true;
 			RunCoroutines(true);
 			ProcessDestroys();
-			if (pendingLoad.HasValue)
-			{
-				int idx = pendingLoad.Value;
-				var op = pendingLoadOp;
-				pendingLoad = null;
-				pendingLoadOp = null;
-				LoadScene(idx);
-				op?.MarkDone();
-			}
+			ApplyPendingLoad();
 			endOfFrame = false;
 			behaviours.RemoveAll(c => { if (!c.destroyed) return false; behaviourSet.Remove(c); return true; });
+		}
+
+		/// <summary>A load asked for during the frame (or between frames, by the host) happens at the frame's end.</summary>
+		static void ApplyPendingLoad()
+		{
+			if (!pendingLoad.HasValue) return;
+			int idx = pendingLoad.Value;
+			var op = pendingLoadOp;
+			pendingLoad = null;
+			pendingLoadOp = null;
+			LoadScene(idx);
+			op?.MarkDone();
 		}
 
 		/// <summary>Runs frames for the given game seconds; when paced, frames follow the wall clock.</summary>
@@ -256,8 +260,9 @@ namespace UnityEngine
 			{
 				c.live = false;
 				c.EngineDisable();
-				if (!c.go.activeInHierarchy && c is MonoBehaviour mb) mb.StopAllCoroutines();
 			}
+			// coroutines end with the object's activity (not with the script's enabled flag)
+			if (c is MonoBehaviour mb && mb.coroutines.Count > 0 && !c.go.activeInHierarchy) mb.StopAllCoroutines();
 		}
 
 		/// <summary>Runs a script call; an exception is logged and the frame goes on, as in Unity.</summary>
@@ -278,7 +283,7 @@ namespace UnityEngine
 			foreach (var c in coroutines.ToArray())
 			{
 				if (c.finished) continue;
-				if (c.owner.destroyed) { c.Stop(); continue; }
+				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.Stop(); continue; }
 				if (c.Ready(endPhase)) c.Resume();
 			}
 			coroutines.RemoveAll(c => c.finished);
