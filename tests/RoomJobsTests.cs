@@ -22,13 +22,29 @@ public class RoomJobsTests {
 	}
 
 	[Fact]
-	public void aToyIsRefusedByADirtyPet() {
+	public void eachRoomRefusesWhatABadNeedForbidsAndTheShowerRefusesACleanPet() {
 		using (Play play = new Play(awayMinutes: 60)) {
 			play.run("drag toys/content/list/grid/item_301 bip");
 			play.wait(0.2f);
 			Assert.False(Play.pet.isPlaying);
 			Assert.Equal(CommonConstants.kAnimationShowerBadNegative, Play.animation);
+			play.wait(2f);
+			play.goTo(1);
+			play.run("tap musics", "drag musics/content/list/grid/item_101 bip");
+			Assert.False(Play.pet.isDancing);
+			Assert.Equal(CommonConstants.kAnimationShowerBadNegative, Play.animation);
+			play.wait(2f);
+			play.goTo(2);
+			play.run("drag foods/content/list/grid/item_501 bip");
+			Assert.Equal(CommonConstants.kAnimationShowerBadNegative, Play.animation);
+			Assert.Single(Play.user.arrayUserFoodsVO);
 			Assert.Equal(1, Play.user.vpps);
+		}
+		using (Play play = new Play()) {
+			play.goTo(3);
+			play.run("drag showers/content/list/grid/item_601 bip 1");
+			Assert.False(Play.pet.isShowing);
+			Assert.Equal(CommonConstants.kAnimationGenericNegativeExtended, Play.animation);
 		}
 	}
 
