@@ -9,21 +9,11 @@ using Xunit;
 public class ControlsJobsTests {
 
 	static GameObject make(string name, Transform parent, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = Vector3.zero;
-		go.SetActive(active);
-		return go;
+		return GameHost.make(name, parent, 0, 0, active);
 	}
 
 	static UI2DSprite sprite(string name, Transform parent) {
-		return make(name, parent).AddComponent<UI2DSprite>();
-	}
-
-	static UIButton button(string name, Transform parent, MonoBehaviour target, string method) {
-		UIButton button = sprite(name, parent).gameObject.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(target, method));
-		return button;
+		return GameHost.uiSprite(name, parent);
 	}
 
 	static Transform ui { get { return Play.find("ui_root").transform; } }
@@ -57,36 +47,21 @@ public class ControlsJobsTests {
 		return popup;
 	}
 
-	static Sprite[] arts(string name) {
-		Sprite[] sprites = new Sprite[3];
-		for (int i = 0; i < 3; i++) {
-			sprites[i] = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f);
-			sprites[i].name = name + "_" + (i + 1);
-		}
-		return sprites;
-	}
-
 	static PopupListGamesV2 levelsPopup(List<string> calls) {
 		GameObject go = make("levels", ui);
 		PopupListGamesV2 popup = go.AddComponent<PopupListGamesV2>();
 		popup.background = sprite("background", go.transform);
 		popup.window = make("window", go.transform).transform;
 		popup.templateItemSimple = Resources.Load<GameObject>("Prefabs/scroll_item").GetComponent<ScrollItemSimple>();
-		popup.arraySpritesLevelsMemory = new List<Sprite>(arts("memory"));
-		popup.arraySpritesLevelsPuzzle = new List<Sprite>(arts("puzzle"));
-		GameObject view = make("scroll", popup.window);
-		view.AddComponent<UIPanel>();
-		popup.scrollView = view.AddComponent<UIScrollView>();
-		popup.grid = make("grid", view.transform).AddComponent<UIGrid>();
-		popup.grid.gameObject.AddComponent<UICenterOnChild>();
-		popup.buttonPrev = button("prev", popup.window, popup, "prevItem");
-		popup.buttonNext = button("next", popup.window, popup, "nextItem");
-		popup.buttonCategory1 = button("memory", popup.window, popup, "onPressCategory1");
-		popup.buttonCategory2 = button("puzzle", popup.window, popup, "onPressCategory2");
-		popup.buttonCategory1.gameObject.AddComponent<UIToggle>().group = 1;
-		popup.buttonCategory2.gameObject.AddComponent<UIToggle>().group = 1;
-		popup.buttonPlay = button("play", popup.window, popup, "onPressPlay").GetComponent<UI2DSprite>();
-		popup.buttonClose = button("close", go.transform, popup, "onPressExit").GetComponent<UI2DSprite>();
+		popup.arraySpritesLevelsMemory = new List<Sprite>(GameHost.arts("memory", 3));
+		popup.arraySpritesLevelsPuzzle = new List<Sprite>(GameHost.arts("puzzle", 3));
+		GameHost.scroll(popup.window, out popup.scrollView, out popup.grid);
+		popup.buttonPrev = GameHost.button("prev", popup.window, popup, "prevItem");
+		popup.buttonNext = GameHost.button("next", popup.window, popup, "nextItem");
+		popup.buttonCategory1 = GameHost.toggleButton("memory", popup.window, popup, "onPressCategory1");
+		popup.buttonCategory2 = GameHost.toggleButton("puzzle", popup.window, popup, "onPressCategory2");
+		popup.buttonPlay = GameHost.button("play", popup.window, popup, "onPressPlay").GetComponent<UI2DSprite>();
+		popup.buttonClose = GameHost.button("close", go.transform, popup, "onPressExit").GetComponent<UI2DSprite>();
 		popup.callbackOnMemory += () => calls.Add("memory");
 		popup.callbackOnPuzzle += () => calls.Add("puzzle");
 		popup.callbackOnExit += () => calls.Add("exit");
@@ -97,11 +72,7 @@ public class ControlsJobsTests {
 		GameObject go = make("memory_home", ui);
 		GameMemoryHomeController home = go.AddComponent<GameMemoryHomeController>();
 		home.popupSettings = Resources.Load<GameObject>("Prefabs/popup_settings").transform;
-		home.contentPopups = make("popups", go.transform).transform;
-		GameObject transition = make("transition", go.transform);
-		transition.AddComponent<UIPanel>();
-		transition.AddComponent<TransitionPreloaderCircleController>().background = sprite("background", transition.transform);
-		home.transitionPreloader = transition.transform;
+		GameHost.section(home, go.transform);
 		return home;
 	}
 

@@ -68,7 +68,7 @@ public static class GameHost {
 
 	// ---------------------------------------------------------------- building blocks
 
-	static GameObject make(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) {
+	public static GameObject make(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) {
 		GameObject go = new GameObject(name);
 		if (parent != null) {
 			go.transform.parent = parent;
@@ -85,7 +85,7 @@ public static class GameHost {
 		return sprite;
 	}
 
-	static Sprite[] arts(string name, int count) {
+	public static Sprite[] arts(string name, int count) {
 		Sprite[] sprites = new Sprite[count];
 		for (int i = 0; i < count; i++) {
 			sprites[i] = art(name + "_" + (i + 1));
@@ -107,7 +107,7 @@ public static class GameHost {
 		return renderer;
 	}
 
-	static UI2DSprite uiSprite(string name, Transform parent, float x = 0, float y = 0, bool active = true) {
+	public static UI2DSprite uiSprite(string name, Transform parent, float x = 0, float y = 0, bool active = true) {
 		UI2DSprite sprite = make(name, parent, x, y, active).AddComponent<UI2DSprite>();
 		sprite.sprite2D = art(name);
 		return sprite;
@@ -120,7 +120,7 @@ public static class GameHost {
 	}
 
 	/// <summary>A sprite with a button whose click calls target's method, as set in the inspector.</summary>
-	static UIButton button(string name, Transform parent, MonoBehaviour target, string method, bool active = true) {
+	public static UIButton button(string name, Transform parent, MonoBehaviour target, string method, bool active = true) {
 		UI2DSprite sprite = uiSprite(name, parent, 0, 0, active);
 		UIButton button = sprite.gameObject.AddComponent<UIButton>();
 		if (target != null) {
@@ -129,7 +129,7 @@ public static class GameHost {
 		return button;
 	}
 
-	static UIButton toggleButton(string name, Transform parent, MonoBehaviour target, string method) {
+	public static UIButton toggleButton(string name, Transform parent, MonoBehaviour target, string method) {
 		UIButton button = GameHost.button(name, parent, target, method);
 		UIToggle toggle = button.gameObject.AddComponent<UIToggle>();
 		toggle.group = 1;
@@ -166,7 +166,7 @@ public static class GameHost {
 		return go.transform;
 	}
 
-	static void section(SceneSectionBase section, Transform ui) {
+	public static void section(SceneSectionBase section, Transform ui) {
 		section.contentPopups = make("popups", ui).transform;
 		section.transitionPreloader = transition(ui);
 	}
@@ -230,7 +230,7 @@ public static class GameHost {
 		return user;
 	}
 
-	static void scroll(Transform parent, out UIScrollView scrollView, out UIGrid grid) {
+	public static void scroll(Transform parent, out UIScrollView scrollView, out UIGrid grid) {
 		GameObject view = make("scroll", parent);
 		view.AddComponent<UIPanel>();
 		scrollView = view.AddComponent<UIScrollView>();
