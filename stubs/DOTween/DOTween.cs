@@ -79,9 +79,9 @@ namespace DG.Tweening
 	public enum Ease { Unset, Linear, OutQuad, InOutQuad, InBack, OutBack }
 	public enum LoopType { Restart, Yoyo }
 	public enum PathType { Linear, CatmullRom }
-	public enum PathMode { Ignore, Full3D }
+	public enum PathMode { Full3D }
 	public enum RotateMode { Fast }
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 
 	public static class DOTween
 	{

@@ -43,12 +43,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetTarget<T>(this T t, object target) where T : Tween
-		{
-			if (t != null) t.target = target;
-			return t;
-		}
-
 		/// <summary>Plays from the given value to the current one; the target jumps to the given value at once, as in DOTween.</summary>
 		public static T From<T>(this T t) where T : Tweener
 		{

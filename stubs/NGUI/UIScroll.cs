@@ -9,7 +9,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 
 	public void Reposition()
 	{
@@ -92,10 +91,6 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Centres the scroll view on one of its children (gliding there).</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-	GameObject mCenteredObject;
-
-	public GameObject centeredObject { get { return mCenteredObject; } }
-
 	public void CenterOn(Transform target, float springStrength = 8f)
 	{
 		if (target == null) return;
@@ -107,6 +102,5 @@ public class UICenterOnChild : MonoBehaviour
 		// (sideways only: the game's lists are horizontal pages).
 		Vector3 delta = new Vector3(co.x - p.x, 0f, 0f);
 		view.SpringTo(view.transform.localPosition + delta, springStrength);
-		mCenteredObject = target.gameObject;
 	}
 }

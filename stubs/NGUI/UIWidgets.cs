@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>Base of widgets and panels: the four anchors and an alpha.</summary>
+/// <summary>Base of widgets and panels: the left and right anchors and an alpha.</summary>
 public abstract class UIRect : MonoBehaviour
 {
 	[Serializable]
@@ -15,8 +15,6 @@ public abstract class UIRect : MonoBehaviour
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
 	public AnchorPoint rightAnchor = new AnchorPoint();
-	public AnchorPoint bottomAnchor = new AnchorPoint();
-	public AnchorPoint topAnchor = new AnchorPoint();
 
 	public abstract float alpha { get; set; }
 }
@@ -28,7 +26,6 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
 
-	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int width { get { return mWidth; } set { mWidth = Math.Max(value, 2); } }
 	public int height { get { return mHeight; } set { mHeight = Math.Max(value, 2); } }

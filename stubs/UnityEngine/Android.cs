@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string className;
 		// instance state of the simulated Java object
@@ -49,19 +49,14 @@ namespace UnityEngine
 			if (!statics.ContainsKey(className)) throw new Exception("java.lang.ClassNotFoundException: " + className);
 		}
 
-		public T Get<T>(string fieldName) => throw NoField(fieldName);
-		public void Set<T>(string fieldName, T val) => throw NoField(fieldName);
 		public T GetStatic<T>(string fieldName)
 		{
 			if (statics[className].TryGetValue(fieldName, out var v)) return (T)v;
 			throw NoField(fieldName);
 		}
-		public void SetStatic<T>(string fieldName, T val) => statics[className][fieldName] = val;
 		public T CallStatic<T>(string methodName, params object[] args) => (T)Invoke(methodName, true, args);
-		public void CallStatic(string methodName, params object[] args) => Invoke(methodName, true, args);
 		public T Call<T>(string methodName, params object[] args) => (T)Invoke(methodName, false, args);
 		public void Call(string methodName, params object[] args) => Invoke(methodName, false, args);
-		public void Dispose() { }
 
 		Exception NoField(string name) => new Exception("java.lang.NoSuchFieldError: " + className + "." + name);
 

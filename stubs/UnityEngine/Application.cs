@@ -25,13 +25,8 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time => (float)Engine.time;
 		public static float deltaTime => Engine.deltaTime;
-		public static float unscaledTime => (float)Engine.unscaledTime;
-		public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-		public static float realtimeSinceStartup => (float)Engine.unscaledTime;
 		public static int frameCount => Engine.frame;
-		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0f, value); }
 	}
 
 	public static class Screen
@@ -39,17 +34,13 @@ namespace UnityEngine
 		static int w = 1080, h = 1920;
 		public static int width => w;
 		public static int height => h;
-		public static void SetResolution(int width, int height, bool fullscreen) { w = Math.Max(1, width); h = Math.Max(1, height); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { if (Engine.LogToConsole) Console.WriteLine(Text(message)); }
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) { if (Engine.LogToConsole) Console.WriteLine("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) { if (Engine.LogToConsole) Console.Error.WriteLine("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) => LogError(message);
 		/// <summary>Always printed to standard error, and kept in Engine.Exceptions.</summary>
 		public static void LogException(Exception exception)
 		{
@@ -90,16 +81,9 @@ namespace UnityEngine
 			Save();
 		}
 		public static void SetString(string key, string value) => Put(key, value ?? "");
-		public static void SetInt(string key, int value) => Put(key, value);
-		public static void SetFloat(string key, float value) => Put(key, (double)value);
 		public static string GetString(string key, string defaultValue = "") =>
 			Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-		public static int GetInt(string key, int defaultValue = 0) =>
-			Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) =>
-			Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
@@ -111,7 +95,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft }
 
 	public class GUIStyleState
 	{
@@ -128,34 +112,18 @@ namespace UnityEngine
 	public static class GUI
 	{
 		/// <summary>Records the text in Engine.GuiLabels (the labels of this frame).</summary>
-		public static void Label(Rect position, string text) => Engine.GuiLabels.Add(text ?? "");
 		public static void Label(Rect position, string text, GUIStyle style) => Engine.GuiLabels.Add(text ?? "");
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public int buildIndex { get; internal set; }
-		public bool isLoaded => true;
-	}
-
-	public static class SceneManager
-	{
-		public static void LoadScene(int sceneBuildIndex) => Application.LoadLevel(sceneBuildIndex);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Application.LoadLevelAsync(sceneBuildIndex);
-		public static Scene GetActiveScene() => new Scene { buildIndex = Engine.loadedLevel };
-	}
+	/// <summary>Nothing of it is called; src names the namespace in a using directive.</summary>
+	public static class SceneManager { }
 }
 
 namespace UnityEngine.UI
 {
-	public class Text : MonoBehaviour
-	{
-		[SerializeField] string m_Text = "";
-		[SerializeField] Color m_Color = Color.white;
-		public string text { get => m_Text; set => m_Text = value ?? ""; }
-		public Color color { get => m_Color; set => m_Color = value; }
-	}
+	/// <summary>Only held in a field (PreloadController.tempText); nothing reads or sets it.</summary>
+	public class Text : MonoBehaviour { }
 }

@@ -14,25 +14,10 @@ namespace UnityEngine
 
 		public GameObject gameObject => go;
 		public Transform transform => go?.transform;
-		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string tag) => go.CompareTag(tag);
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => go.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
 
 		// hooks for the engine's own components and for scripts
 		internal virtual bool EnabledFlag => true;
@@ -53,7 +38,6 @@ namespace UnityEngine
 			get => m_Enabled;
 			set { if (m_Enabled == value) return; m_Enabled = value; Engine.RefreshComponent(this); }
 		}
-		public bool isActiveAndEnabled => live;
 		internal override bool EnabledFlag => m_Enabled;
 		internal override bool HasLifecycle => true;
 	}
@@ -97,11 +81,6 @@ namespace UnityEngine
 			Engine.AddCoroutine(c);
 			c.Resume();
 			return c;
-		}
-		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in coroutines.ToArray()) if (c.routine == routine) c.Stop();
 		}
 		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 

@@ -6,10 +6,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		[SerializeField] bool m_Enabled = true;
-		[SerializeField] int m_SortingOrder;
-		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -17,11 +13,8 @@ namespace UnityEngine
 	{
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_FlipX, m_FlipY;
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 		public Color color { get => m_Color; set => m_Color = value; }
-		public bool flipX { get => m_FlipX; set => m_FlipX = value; }
-		public bool flipY { get => m_FlipY; set => m_FlipY = value; }
 		/// <summary>World bounds: the sprite's bounds placed and scaled by the transform.</summary>
 		public override Bounds bounds
 		{
@@ -41,21 +34,15 @@ namespace UnityEngine
 		[SerializeField] bool m_Orthographic;
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] float m_FieldOfView = 60f;
-		[SerializeField] Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		[SerializeField] RenderTexture m_TargetTexture;
-		[SerializeField] float m_Depth = -1;
 		float? aspectOverride;
 
 		public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
 		public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-		public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
 		public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
-		public float depth { get => m_Depth; set => m_Depth = value; }
 		public int pixelWidth => m_TargetTexture != null ? m_TargetTexture.width : Screen.width;
 		public int pixelHeight => m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
 		public float aspect { get => aspectOverride ?? (float)pixelWidth / pixelHeight; set => aspectOverride = value; }
-		public void ResetAspect() => aspectOverride = null;
 
 		/// <summary>The first enabled camera tagged "MainCamera" in an active object.</summary>
 		public static Camera main
@@ -81,23 +68,9 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
-		public Vector3 WorldToViewportPoint(Vector3 w)
-		{
-			var local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			float hh = HalfHeight(local.z), hw = hh * aspect;
-			if (hh == 0 || hw == 0) return new Vector3(0.5f, 0.5f, local.z);
-			return new Vector3(local.x / (2 * hw) + 0.5f, local.y / (2 * hh) + 0.5f, local.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			var v = WorldToViewportPoint(w);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
-		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 	}
 
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
 	/// <summary>A sound device stand-in: keeps what plays, for how long, and how.</summary>
 	public sealed class AudioSource : Behaviour
@@ -135,8 +108,6 @@ namespace UnityEngine
 			paused = false;
 		}
 		public void Stop() { playing = paused = false; position = 0; oneShots.Clear(); }
-		public void Pause() { if (playing) paused = true; }
-		public void UnPause() => paused = false;
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
@@ -181,8 +152,6 @@ namespace UnityEngine
 		public string stateName = "";
 		float t;
 		public float speed { get; set; } = 1f;
-		/// <summary>Not Unity API: seconds into the clip.</summary>
-		public float playbackTime => t;
 
 		public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
 		public void Play(string stateName, int layer, float normalizedTime = float.NegativeInfinity)
@@ -217,22 +186,13 @@ namespace UnityEngine
 		float t;
 		readonly List<float> particles = new List<float>();
 
-		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-		public bool loop { get => m_Looping; set => m_Looping = value; }
-		public float duration { get => m_Duration; set => m_Duration = value; }
-		public float startLifetime { get => m_StartLifetime; set => m_StartLifetime = value; }
 		public bool enableEmission { get => m_Emission; set => m_Emission = value; }
 		public bool isPlaying => playing && !paused;
-		public bool isPaused => paused;
-		public bool isStopped => !playing && particles.Count == 0;
-		public int particleCount => particles.Count;
 
 		IEnumerable<ParticleSystem> Targets(bool withChildren) =>
 			withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 		public void Play(bool withChildren = true) { foreach (var p in Targets(withChildren)) { if (!p.paused) p.t = 0; p.playing = true; p.paused = false; } }
 		public void Stop(bool withChildren = true) { foreach (var p in Targets(withChildren)) { p.playing = p.paused = false; p.t = 0; } }
-		public void Pause(bool withChildren = true) { foreach (var p in Targets(withChildren)) if (p.playing) p.paused = true; }
-		public void Clear(bool withChildren = true) { foreach (var p in Targets(withChildren)) p.particles.Clear(); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) particles.Add(m_StartLifetime); }
 
 		internal override bool HasLifecycle => true;
@@ -251,29 +211,11 @@ namespace UnityEngine
 	/// <summary>The legacy particle emitter: only referenced, nothing runs it.</summary>
 	public class ParticleEmitter : Component { }
 
-	public class Collider2D : Behaviour
-	{
-		[SerializeField] Vector2 m_Offset;
-		public Vector2 offset { get => m_Offset; set => m_Offset = value; }
-		public virtual Bounds bounds => new Bounds(transform.TransformPoint(m_Offset), Vector3.zero);
-		public bool OverlapPoint(Vector2 point)
-		{
-			var b = bounds;
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-		}
-	}
+	public class Collider2D : Behaviour { }
 
 	public sealed class BoxCollider2D : Collider2D
 	{
 		[SerializeField] Vector2 m_Size = Vector2.one;
 		public Vector2 size { get => m_Size; set => m_Size = value; }
-		public override Bounds bounds
-		{
-			get
-			{
-				var s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(m_Size.x * s.x), Math.Abs(m_Size.y * s.y), 0));
-			}
-		}
 	}
 }

@@ -197,7 +197,6 @@ namespace UnityEngine
 			if (ReferenceEquals(oldParent, null)) roots.Remove(g);
 			if (ReferenceEquals(newParent, null) && !g.destroyed) roots.Add(g);
 		}
-		internal static int RootIndex(GameObject g) => roots.IndexOf(g);
 		internal static IEnumerable<GameObject> AllLiveGameObjects()
 		{
 			var stack = new List<GameObject>();

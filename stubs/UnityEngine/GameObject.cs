@@ -27,7 +27,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => trans;
-		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public string tag { get => tagName; set => tagName = string.IsNullOrEmpty(value) ? "Untagged" : value; }
 		public bool CompareTag(string tag) => tagName == tag;
@@ -54,9 +53,6 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			if (destroyed) throw new InvalidOperationException("AddComponent on a destroyed GameObject");
-			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.go = this;
 			components.Add(c);
@@ -72,20 +68,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() => Collect<T>(this, false, true, false).ToArray();
-		public Component[] GetComponents(Type type) => Collect<Component>(this, false, true, false, type).ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) { var l = Collect<T>(this, true, includeInactive, true); return l.Count > 0 ? l[0] : default; }
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) { var l = Collect<Component>(this, true, includeInactive, true, type); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(this, true, includeInactive, false).ToArray();
-		public T GetComponentInParent<T>(bool includeInactive = false)
-		{
-			for (var t = trans; t != null; t = t.parent)
-			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-				var c = t.gameObject.GetComponent(typeof(T));
-				if (c != null) return (T)(object)c;
-			}
-			return default;
-		}
 
 		static List<T> Collect<T>(GameObject root, bool deep, bool includeInactive, bool firstOnly, Type type = null)
 		{
@@ -104,27 +87,11 @@ namespace UnityEngine
 		}
 
 		// ---- messages (delivered to every MonoBehaviour of an active object, also disabled ones)
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Deliver(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			void Walk(GameObject g)
-			{
-				any |= Deliver(g, methodName, parameter);
-				foreach (var ch in g.trans.children.ToArray()) Walk(ch.gameObject);
-			}
-			Walk(this);
-			if (!any && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		static bool Deliver(GameObject g, string methodName, object value)
@@ -144,37 +111,10 @@ namespace UnityEngine
 		}
 
 		// ---- finding live scene objects
-		public static GameObject Find(string name)
-		{
-			if (string.IsNullOrEmpty(name)) return null;
-			bool rooted = name.StartsWith("/");
-			var parts = name.Trim('/').Split('/');
-			foreach (var g in Engine.AllLiveGameObjects())
-			{
-				if (!g.activeInHierarchy || g.name != parts[parts.Length - 1]) continue;
-				var t = g.trans;
-				bool ok = true;
-				for (int i = parts.Length - 2; i >= 0 && ok; i--)
-				{
-					t = t.parent;
-					ok = t != null && t.gameObject.name == parts[i];
-				}
-				if (ok && rooted && t.parent != null) ok = false;
-				if (ok) return g;
-			}
-			return null;
-		}
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (var g in Engine.AllLiveGameObjects()) if (g.activeInHierarchy && g.tagName == tag) return g;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (var g in Engine.AllLiveGameObjects()) if (g.activeInHierarchy && g.tagName == tag) l.Add(g);
-			return l.ToArray();
 		}
 	}
 }

@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine (plain code, not Unity's): Transform with parent/children and local/world placement.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -30,7 +28,6 @@ namespace UnityEngine
 			get => parentT is not null ? parentT.rotation * lr : lr;
 			set => lr = parentT is not null ? Quaternion.Inverse(parentT.rotation) * value : value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT is not null ? Vector3.Scale(parentT.lossyScale, ls) : ls;
 
 		/// <summary>Local point of this transform to world space.</summary>
@@ -39,19 +36,16 @@ namespace UnityEngine
 			for (var t = this; t is not null; t = t.parentT) p = t.lp + t.lr * Vector3.Scale(t.ls, p);
 			return p;
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentT is not null) p = parentT.InverseTransformPoint(p);
 			p = Quaternion.Inverse(lr) * (p - lp);
 			return new Vector3(Div(p.x, ls.x), Div(p.y, ls.y), Div(p.z, ls.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
 		// ---- hierarchy
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentT)) return;
@@ -93,16 +87,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public int GetSiblingIndex() => parentT is not null ? parentT.children.IndexOf(this) : Engine.RootIndex(go);
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Clamp(index, 0, parentT.children.Count), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		internal void CopyLocal(Transform o) { lp = o.lp; lr = o.lr; ls = o.ls; }
 	}
