@@ -212,9 +212,14 @@ public class Commands {
 		}
 		if (component is AudioSource) {
 			AudioSource source = (AudioSource)component;
+			string part = null;
 			if (source.isPlaying && source.clip != null) {
-				return "playing " + source.clip.name + (source.loop ? " loop" : "") + (source.mute ? " muted" : "");
+				part = "playing " + source.clip.name + (source.loop ? " loop" : "") + (source.mute ? " muted" : "");
 			}
+			foreach (AudioClip clip in source.playingOneShots) {
+				part = (part != null ? part + ", " : "") + "effect " + clip.name;
+			}
+			return part;
 		}
 		return null;
 	}
