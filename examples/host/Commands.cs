@@ -32,6 +32,11 @@ public class Commands {
 			throw new ArgumentException("usage: " + words[0] + " PATH");
 		}
 		GameObject target = find(words[1]);
+		// NGUI sends no touch to a disabled button (its collider is off): tap, press and drag do nothing on it.
+		UIButton button = target.GetComponent<UIButton>();
+		if (button != null && !button.isEnabled && words[0] != "release" && words[0] != "touch") {
+			return true;
+		}
 		switch (words[0]) {
 			case "tap":
 				UICamera.hoveredObject = target;
