@@ -66,8 +66,9 @@ public class RoomItemToggle : MonoBehaviour {
 
 	public void show(int posDirect = 0)
 	{
-		// Handlers are added with +=, so hide() has to run before show() is called again.
-		// Otherwise each handler is added a second time and fires twice per event.
+		// Handlers are added with +=, so a toggle that is already shown is hidden first and each
+		// handler is held once.
+		if (isSelected) hide ();
 		contentItemsController._delegate = this;
 		contentItemsController.generateScrollByShopItemVO (data as List<ShopItemVOBase>, false, posDirect);
 		contentItemsController.callbackToUse += onUseObject;

@@ -50,14 +50,19 @@ public class ShopJobsTests {
 			Assert.True(Play.find("window/foods").GetComponent<UIToggle>().value);
 			Assert.False(Play.find("window/toys").GetComponent<UIButton>().isEnabled);
 			Assert.False(Play.find("window/next").GetComponent<UIButton>().isEnabled);
-			play.run("tap shop_item(Clone)#3/buy");
+			play.run("tap window/toys");
+			Assert.False(Play.find("window/toys").GetComponent<UIToggle>().value);
+			Assert.True(Play.find("window/foods").GetComponent<UIToggle>().value);
+			play.run("tap shop_item(Clone)#1/buy");
 			Assert.True(Play.user.isShowTutorialShop);
 			Assert.True(Play.find("window/toys").GetComponent<UIButton>().isEnabled);
 			play.run("tap close");
 			play.wait(4f);
 			Assert.Equal(CommonConstants.kRoomNameHungry, Play.home.activeRoom.name);
-			Assert.True(Play.shown("foods/content/list/grid/item_503"));
+			Assert.Equal("2x", Play.text("foods/content/list/grid/item_501/title"));
 			Assert.True(Play.pet.hungryPercentage <= 75f);
+			play.run("drag foods/content/list/grid/item_501 bip");
+			Assert.Equal("1x", Play.text("foods/content/list/grid/item_501/title"));
 		}
 	}
 
