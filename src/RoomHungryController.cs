@@ -80,6 +80,9 @@ public class RoomHungryController : RoomBase {
 		case "special" :
 			Debug.Log("Usamos un Special : "+itemVO.name);
 
+			// Guardamos en BBDD el item gastado
+			UserProxy.GetInstance().useShopItemVOInArray(itemVO, UserProxy.GetInstance().userVO.arrayUserSpecialsVO);
+
 			SoundManager.GetInstance().PlaySound(audioDropItem);
 
 			// Actualizamos rombeguys

@@ -153,8 +153,11 @@ public class UserProxy : MonoBehaviour {
 			j++;
 		}
 
-		// Jumps vpps to the next threshold, so the saved vpps agrees with the raised level.
-		userVO.vpps = vppsLevels [lastLevel];
+		// Jumps vpps to the next threshold, so the saved vpps agrees with the raised level; vpps
+		// already past the last threshold stay as they are.
+		if (lastLevel < vppsLevels.Length) {
+			userVO.vpps = vppsLevels [lastLevel];
+		}
 		userLevelUp ();
 
 		saveUserVO ();

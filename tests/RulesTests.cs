@@ -65,6 +65,11 @@ public class RulesTests {
 			users.addNewLevel();
 			Assert.Equal(3, Play.user.level);
 			Assert.Equal(2000, Play.user.vpps);
+			Play.user.level = 8;
+			Play.user.vpps = 20500;
+			users.addNewLevel();
+			Assert.Equal(9, Play.user.level);
+			Assert.Equal(20500, Play.user.vpps);
 			Play.user.level = 9;
 			Play.user.vpps = 16500;
 			users.addNewLevel();
@@ -203,6 +208,7 @@ public class RulesTests {
 			Assert.Equal(90f, need(type), 0);
 			Assert.Equal(301, Play.user.vpps);
 			Assert.Equal(CommonConstants.kAnimationEatSpecial, Play.animation);
+			Assert.Empty(Play.user.arrayUserSpecialsVO);
 			foreach (string other in needs) {
 				Assert.True(other == type || need(other) > 95f, other);
 			}
