@@ -27,6 +27,7 @@ public class MusicNotesController : MonoBehaviour {
     List<NoteSO> arraySmallSO;
 
     bool isBlock;
+    int stopsCount;
 
     public Transform transform
     {
@@ -99,8 +100,9 @@ public class MusicNotesController : MonoBehaviour {
 
     public void stopNotes(Action callback)
     {
-        // Pending launch chains see this flag at their next check and end.
+        // Pending launch chains see this flag, or the count of stops, at their next check and end.
         isBlock = true;
+        stopsCount++;
 
         foreach (NoteSO so in arrayBigSO)
         {
@@ -124,18 +126,18 @@ public class MusicNotesController : MonoBehaviour {
         isBlock = false;
         // Each call adds two more chains, so calling again without stopNotes raises the launch
         // rate.
-        StartCoroutine(launchBig(0));
-        StartCoroutine(launchBig(UnityEngine.Random.Range(2, 5)));
+        StartCoroutine(launchBig(0, stopsCount));
+        StartCoroutine(launchBig(UnityEngine.Random.Range(2, 5), stopsCount));
 
     }
 
-    IEnumerator launchBig(float time)
+    IEnumerator launchBig(float time, int stops)
     {
-        if (isBlock) yield break;
+        if (isBlock || stops != stopsCount) yield break;
 
         yield return new WaitForSeconds(time);
 
-        if (isBlock) yield break;
+        if (isBlock || stops != stopsCount) yield break;
 
         if (arrayBigSO.Count < maxBigSprites)
         {
@@ -181,8 +183,8 @@ public class MusicNotesController : MonoBehaviour {
 
         }
 
-        // Reschedules every 1.2 to 1.4 s until isBlock is set.
-        StartCoroutine(launchBig(UnityEngine.Random.Range(1.2f,1.4f)));
+        // Reschedules every 1.2 to 1.4 s until isBlock is set or stopNotes runs.
+        StartCoroutine(launchBig(UnityEngine.Random.Range(1.2f,1.4f), stops));
     }
 
 

@@ -125,6 +125,11 @@ public class ZZZsController : MonoBehaviour {
 
 	IEnumerator removeZ (ZZZSO so) {
 		yield return new WaitForEndOfFrame ();
+		// A note already back in the pool (past the top, stopped, or touched twice this frame)
+		// is not popped again.
+		if (!so.active) {
+			yield break;
+		}
 		Debug.Log ("so.transform.position: " + so.transform.position);
 		// With all four explosions busy, the note is still removed, counted and sounded, just
 		// without an explosion.
@@ -167,14 +172,19 @@ public class ZZZsController : MonoBehaviour {
 	void OnDisable(){
 	}
 
+	void OnDestroy(){
+		EasyTouch.On_TouchStart -= On_TouchStart;
+	}
+
 	public void stopNotes() {
 		stopNotes (null);
 	}
 
 	public void stopNotes(Action pepe) {
-		// isBlock is set before the null check, so pending launchBig chains stop even if notes
-		// were never launched.
+		// isBlock is set and the stop counted before the null check, so pending launchBig chains
+		// stop even if notes were never launched, or launched again before their next check.
 		isBlock = true;
+		stopsCount++;
 		if (arrayBigSO == null) {
 			return;
 		}
@@ -190,6 +200,7 @@ public class ZZZsController : MonoBehaviour {
 	}
 
 	private bool isBlock;
+	private int stopsCount;
 
 	/// <summary>
 	/// Starts two independent launch chains, the second after 2 to 4 seconds.
@@ -197,20 +208,20 @@ public class ZZZsController : MonoBehaviour {
 	public void launchNotes() {
 		isBlock = false;
 		arrayBigSO = new List<ZZZSO> ();
-		StartCoroutine (launchBig (0));
-		StartCoroutine (launchBig (UnityEngine.Random.Range (2, 5)));
+		StartCoroutine (launchBig (0, stopsCount));
+		StartCoroutine (launchBig (UnityEngine.Random.Range (2, 5), stopsCount));
 	}
 
 	/// <summary>
 	/// Each run spawns at most one note and schedules itself again 0.4 to 0.6 s later. The chain
-	/// ends only when isBlock is set.
+	/// ends when isBlock is set or stopNotes has run since the chain was launched.
 	/// </summary>
-	IEnumerator launchBig (float time) {
-		if (isBlock) {
+	IEnumerator launchBig (float time, int stops) {
+		if (isBlock || stops != stopsCount) {
 			yield break;
 		}
 		yield return new WaitForSeconds (time);
-		if (isBlock) {
+		if (isBlock || stops != stopsCount) {
 			yield break;
 		}
 		if (arrayBigSO.Count < maxBigSprites && arrayBigTemplates.Count > 0) {
@@ -234,7 +245,7 @@ public class ZZZsController : MonoBehaviour {
 			float scale = UnityEngine.Random.Range (0.02f, 0.1f);
 			so.transform.localScale = new Vector3 (scale, scale, 1);
 		}
-		StartCoroutine (launchBig (UnityEngine.Random.Range(0.4f, 0.6f)));
+		StartCoroutine (launchBig (UnityEngine.Random.Range(0.4f, 0.6f), stops));
 
 	}
 

@@ -117,6 +117,19 @@ public class RoomJobsTests {
 			play.run("touch zzzs/note");
 			Assert.Equal(301, Play.user.coins);
 			Assert.Equal("301x", Play.text("header/user/coins"));
+			EasyTouch.RaiseTouchStart(Play.find("zzzs/note"));
+			play.run("touch zzzs/note");
+			Assert.Equal(302, Play.user.coins);
+			ZZZsController zzzs = Play.find("zzzs").GetComponent<ZZZsController>();
+			zzzs.stopNotes();
+			play.wait(0.1f);
+			zzzs.launchNotes();
+			play.wait(1.9f);
+			int notes = 0;
+			for (int i = 0; i < zzzs.transform.childCount; i++) {
+				notes += zzzs.transform.GetChild(i).name == "note" ? 1 : 0;
+			}
+			Assert.InRange(notes, 1, 5);
 			play.wait(15f);
 			Assert.False(Play.pet.isSleeping);
 			Assert.Equal(100f, Play.pet.sleepPercentage, 0);

@@ -16,17 +16,11 @@ public class EasyTouch : MonoBehaviour
 
 	public static event TouchStartHandler On_TouchStart;
 
-	/// <summary>Host entry: a finger went down on `pickedObject` (null for empty space). Listeners whose
-	/// component has been destroyed are dropped instead of called.</summary>
+	/// <summary>Host entry: a finger went down on `pickedObject` (null for empty space).</summary>
 	public static void RaiseTouchStart(GameObject pickedObject)
 	{
 		TouchStartHandler handlers = On_TouchStart;
 		if (handlers == null) return;
-		Gesture gesture = new Gesture { pickedObject = pickedObject };
-		foreach (TouchStartHandler handler in handlers.GetInvocationList()) {
-			UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-			if (!ReferenceEquals(owner, null) && owner == null) { On_TouchStart -= handler; continue; }
-			handler(gesture);
-		}
+		handlers(new Gesture { pickedObject = pickedObject });
 	}
 }
