@@ -166,6 +166,8 @@ public class HomeGamesSection : SceneSectionBase
 
 
 	public void onPressItem(){
+		// The tapped item's level is played, whichever page the arrows last centred.
+		pageScroll = arrayItemsScroll.FindIndex (item => item.button == UIButton.current);
 		onPressPlay ();
 	}
 

@@ -135,6 +135,8 @@ public class PopupListGamesV2 : MonoBehaviour {
 	}
 
 	public void onPressItem() {
+		// The tapped item's level is played, whichever page the arrows last centred.
+		pageScroll = arrayItemsScroll.FindIndex(item => item.button == UIButton.current);
 		onPressPlay();
 	}
 

@@ -218,11 +218,13 @@ public class ControlsJobsTests {
 			play.run("tap levels/window/next", "tap levels/window/next", "tap levels/window/play");
 			Assert.Equal(3, data.levelGameSelected);
 			Assert.Equal("kUserGameMemory", data.keyGameSelected);
+			play.run("tap levels/window/scroll/grid/item(Clone)#2");
+			Assert.Equal(2, data.levelGameSelected);
 			play.run("tap levels/window/puzzle", "tap levels/window/next", "tap levels/window/play");
 			Assert.Equal(2, data.levelGameSelected);
 			Assert.Equal("kUserGamePuzzle", data.keyGameSelected);
 			play.run("tap levels/close");
-			Assert.Equal(new[] { "memory", "puzzle", "exit" }, calls);
+			Assert.Equal(new[] { "memory", "memory", "puzzle", "exit" }, calls);
 			Assert.Equal(0, data.levelGameSelected);
 			Assert.Null(data.keyGameSelected);
 			play.wait(0.6f);

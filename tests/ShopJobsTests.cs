@@ -130,6 +130,12 @@ public class ShopJobsTests {
 			Assert.Equal(2, UserProxy.GetInstance().inGameDataVO.levelGameSelected);
 			Assert.Equal(CommonConstants.kUserGamePuzzle, UserProxy.GetInstance().inGameDataVO.keyGameSelected);
 		}
+		using (Play play = new Play(scene: CommonConstants.SECTION_HOME_GAMES)) {
+			play.run("tap grid/item(Clone)#3");
+			play.wait(2f);
+			Assert.Equal(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_3, Application.loadedLevel);
+			Assert.Equal(3, UserProxy.GetInstance().inGameDataVO.levelGameSelected);
+		}
 		using (Play play = new Play()) {
 			reachLevelTwo(play);
 			play.run("tap games");

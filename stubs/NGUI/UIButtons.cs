@@ -43,9 +43,11 @@ public class EventDelegate
 	public override string ToString() { return (mTarget != null ? mTarget.GetType().Name : "null") + "/" + mMethodName; }
 }
 
-/// <summary>Runs its onClick delegates on a click, unless it is disabled (isEnabled false, or the component off).</summary>
+/// <summary>Runs its onClick delegates on a click, unless it is disabled (isEnabled false, or the component off).
+/// While they run, `current` is the clicked button.</summary>
 public class UIButton : MonoBehaviour
 {
+	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] bool mIsEnabled = true;
 
@@ -53,7 +55,9 @@ public class UIButton : MonoBehaviour
 
 	protected virtual void OnClick()
 	{
-		if (isEnabled) EventDelegate.Execute(onClick);
+		if (!isEnabled) return;
+		current = this;
+		try { EventDelegate.Execute(onClick); } finally { current = null; }
 	}
 }
 
