@@ -37,11 +37,11 @@ public class BipAnim : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Clearing a looping clip on disable means OnEnable plays it only the first time.
+	/// A looping clip stops on disable and keeps its reference, so OnEnable plays it again.
 	/// </summary>
 	void OnDisable(){
-		if (soundBackground != null && isSoundLoop) {
-			soundBackground = null;
+		if (audioSource != null && soundBackground != null && isSoundLoop) {
+			audioSource.Stop ();
 		}
 	}
 	

@@ -67,18 +67,18 @@ public class BipController : MonoBehaviour {
 		if (isExecutingSingleAnim && !force)
 			return;
 
-		// Checked in this order: shower, then sleep, then hunger; values under 12.5 mean bad.
-		if (characterVO.showerPercentage < 12.5) {
+		// Checked in this order: shower, then sleep, then hunger; values at the 12.5 floor mean bad.
+		if (characterVO.showerPercentage <= 12.5) {
 			isShowerBad = true;
 			isSleepBad = false;
 			isHungryBad = false;
 			activateAnimByBipAnim (animShowerBad, true);
-		} else if (characterVO.sleepPercentage < 12.5) {
+		} else if (characterVO.sleepPercentage <= 12.5) {
 			isShowerBad = false;
 			isSleepBad = true;
 			isHungryBad = false;
 			activateAnimByBipAnim (animSleepBad, true);
-		} else if (characterVO.hungryPercentage < 12.5) {
+		} else if (characterVO.hungryPercentage <= 12.5) {
 			isShowerBad = false;
 			isSleepBad = false;
 			isHungryBad = true;

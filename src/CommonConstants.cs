@@ -212,7 +212,7 @@ public class CommonConstants {
 	public const string URL_FACBEOOK_RUSSIAN = "https://www.facebook.com/ExampleToysRussia?fref=ts";
 	public const string URL_FACBEOOK_ENGLISH = "https://www.facebook.com/pages/ExampleToys-Ireland/000000000000000?fref=ts";
 	public const string URL_FACBEOOK_GERMAN = "https://www.facebook.com/ExampleToysDE?fref=ts";
-	public const string URL_FACBEOOK_DUTCH = " https://www.facebook.com/ExampleToysNederland?fref=ts";
+	public const string URL_FACBEOOK_DUTCH = "https://www.facebook.com/ExampleToysNederland?fref=ts";
 	public const string URL_TWITTER = "https://twitter.com/ExampleToys";
 	public const string URL_DEVELOPERS = "http://developer.example/";
 	

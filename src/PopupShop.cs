@@ -172,18 +172,18 @@ public class PopupShop : MonoBehaviour {
 			DOTween.Kill(buttonHandTutorialGO.transform);
 		}
 
-		buttonCategory1.isEnabled	= true;
-		buttonCategory2.isEnabled	= true;
-		buttonCategory3.isEnabled	= true;
-		buttonCategory4.isEnabled	= true;
-		buttonCategory6.isEnabled	= true;
-		buttonPrev.isEnabled		= true;
-		buttonNext.isEnabled		= true;
+		// Categories with no items stay disabled, as Start left them; the arrows follow the list.
+		buttonCategory1.isEnabled	= ShopProxy.GetInstance().arrayShopMusicsVO.Count > 0;
+		buttonCategory2.isEnabled	= ShopProxy.GetInstance().arrayShopDancesVO.Count > 0;
+		buttonCategory3.isEnabled	= ShopProxy.GetInstance().arrayShopToysVO.Count > 0;
+		buttonCategory4.isEnabled	= ShopProxy.GetInstance().arrayShopSpecialsVO.Count > 0;
+		buttonCategory6.isEnabled	= ShopProxy.GetInstance().arrayShopShowersVO.Count > 0;
 
 		// Saved so the tutorial shows only once.
 		UserProxy.GetInstance().userVO.isShowTutorialShop	= true;
 		UserProxy.GetInstance().saveUserVO();
 		isTutorialMode	= false;
+		updateFlechas();
 	}
 
 	public void generateScrollByShopItemVO(List<ShopItemVOBase> arrayItemsVO) {

@@ -29,9 +29,8 @@ public class PopupTemp : MonoBehaviour
 
 	public void onPressExit () {
 
-		// The fade waits 0.4 s, which is as long as the window move, so the background only fades
-		// once the window has left.
-		DOTween.To (()=> background.alpha, (alpha) => {background.alpha = alpha;}, 0, 0.4f).SetDelay (0.4f);
+		// The fade runs with the 0.4 s window move, so it ends before the popup is destroyed.
+		DOTween.To (()=> background.alpha, (alpha) => {background.alpha = alpha;}, 0, 0.4f);
 		
 		
 		window.DOMove (new Vector3(window.localPosition.x, -20, window.localPosition.z), 0.4f).SetEase (Ease.InBack).OnComplete (() => {

@@ -60,6 +60,10 @@ public class ScreenCapture : MonoBehaviour {
 		camOV.targetTexture = null;
 		RenderTexture.active = null;
 		Destroy(rt);
+		// The previous capture is released before the new one takes its place.
+		if (lastScreenTexture != null) {
+			Destroy(lastScreenTexture);
+		}
 		lastScreenTexture = image;
 	}
 
