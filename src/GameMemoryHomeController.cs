@@ -18,7 +18,7 @@ public class GameMemoryHomeController : SceneSectionBase {
 	/// </summary>
 	public void onPressBack() {
 		this.transitionPreloaderController.showLoader (delegate (bool success) {
-			Application.LoadLevel(2);
+			Application.LoadLevel(CommonConstants.SECTION_BASE);
 		});
 	}
 
@@ -35,21 +35,21 @@ public class GameMemoryHomeController : SceneSectionBase {
 	public void onPressLevel1() {
 		UserProxy.GetInstance ().inGameDataVO.levelGameSelected = 1;
 		this.transitionPreloaderController.showLoader (delegate (bool success) {
-			Application.LoadLevel(4);
+			Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 		});
 	}
 
 	public void onPressLevel2() {
 		UserProxy.GetInstance ().inGameDataVO.levelGameSelected = 2;
 		this.transitionPreloaderController.showLoader (delegate (bool success) {
-			Application.LoadLevel(4);
+			Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 		});
 	}
 
 	public void onPressLevel3() {
 		UserProxy.GetInstance ().inGameDataVO.levelGameSelected = 3;
 		this.transitionPreloaderController.showLoader (delegate (bool success) {
-			Application.LoadLevel(4);
+			Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 		});
 	}
 }

@@ -283,33 +283,33 @@ public class HomeGamesSection : SceneSectionBase
 				// Level 3 loads scene 6 and level 2 loads scene 5. Every other level loads scene
 				// 4, including levels above 3.
 				if(pageScroll + 1 == 3){
-					Application.LoadLevel(6);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_3);
 				}else if(pageScroll + 1 == 2){
-					Application.LoadLevel(5);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_2);
 				}else{
-					Application.LoadLevel(4);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 				}
 			});
 			break;
 		case "kUserGamePuzzle":
 			transitionPreloaderController.showLoader((success) => {
 				if(pageScroll + 1 == 3){
-					Application.LoadLevel(9);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_3);
 				}else if(pageScroll + 1 == 2){
-					Application.LoadLevel(8);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_2);
 				}else{
-					Application.LoadLevel(7);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_1);
 				}
 			});
 			break;
 		default:
 			transitionPreloaderController.showLoader((success) => {
 				if(pageScroll + 1 == 3){
-					Application.LoadLevel(6);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_3);
 				}else if(pageScroll + 1 == 2){
-					Application.LoadLevel(5);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_2);
 				}else{
-					Application.LoadLevel(4);
+					Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 				}
 			});
 			break;
@@ -321,6 +321,6 @@ public class HomeGamesSection : SceneSectionBase
 		UserProxy.GetInstance().inGameDataVO.levelGameSelected = 0;
 		UserProxy.GetInstance().inGameDataVO.keyGameSelected = null;
 
-		Application.LoadLevel (1);
+		Application.LoadLevel (CommonConstants.SECTION_PRELOAD);
 	}
 }

@@ -18,6 +18,6 @@ public class LogosInitController : MonoBehaviour
 		yield return new WaitForSeconds (2);
 		// Scene 1 loads after a fixed two-second wait; scene 1 is also what
 		// HomeGamesSection.onPressExit loads.
-		Application.LoadLevel (1);
+		Application.LoadLevel (CommonConstants.SECTION_PRELOAD);
 	}
 }

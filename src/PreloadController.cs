@@ -28,7 +28,7 @@ public class PreloadController : SceneSectionBase {
 
 		logosTransform.gameObject.SetActive(false);
 		StartCoroutine(launcherBall ());
-		StartCoroutine(loadAsync (2));
+		StartCoroutine(loadAsync (CommonConstants.SECTION_BASE));
 	}
 
 	IEnumerator hideLogos()
@@ -36,7 +36,7 @@ public class PreloadController : SceneSectionBase {
 		yield return new WaitForSeconds(2f);
 		logosTransform.gameObject.SetActive(false);
 		StartCoroutine(launcherBall ());
-		StartCoroutine(loadAsync (2));
+		StartCoroutine(loadAsync (CommonConstants.SECTION_BASE));
 	}
 
 	/// <summary>

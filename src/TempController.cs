@@ -215,7 +215,7 @@ public class TempController : SceneSectionBase
 			{
 				// The game list is reached by loading a separate scene behind the transition
 				// loader.
-				Application.LoadLevel(3);
+				Application.LoadLevel(CommonConstants.SECTION_HOME_GAMES);
 			});
 	}
 
@@ -249,15 +249,15 @@ public class TempController : SceneSectionBase
 			// The selected level (3, 2, otherwise 1) picks the scene index for the chosen game.
 			if(UserProxy.GetInstance().inGameDataVO.levelGameSelected==3)
 			{
-				Application.LoadLevel(6);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_3);
 			}
 			else if(UserProxy.GetInstance().inGameDataVO.levelGameSelected==2)
 			{
-				Application.LoadLevel(5);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_2);
 			}
 			else
 			{
-				Application.LoadLevel(4);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_MEMORY_PLAY_LEVEL_1);
 			}
 
 		});
@@ -270,15 +270,15 @@ public class TempController : SceneSectionBase
 		{
 			if(UserProxy.GetInstance().inGameDataVO.levelGameSelected==3)
 			{
-				Application.LoadLevel(9);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_3);
 			}
 			else if(UserProxy.GetInstance().inGameDataVO.levelGameSelected==2)
 			{
-				Application.LoadLevel(8);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_2);
 			}
 			else
 			{
-				Application.LoadLevel(7);
+				Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_1);
 			}
 			
 		});
