@@ -59,9 +59,9 @@ public class CharacterProxy : MonoBehaviour {
 		// The zero-delay pass catches up on time spent away at startup and does not repeat; the 3
 		// second loop then keeps decaying.
 		StartCoroutine(listenCharacter(0f));
-		StartCoroutine(listenCharacter(3f));
+		StartCoroutine(listenCharacter(CommonConstants.CHARACTER_DELAY_STATE_TEST_IN_SECONDS));
 		// Autosaves every 25 seconds by restarting itself.
-		StartCoroutine(delayAutoSaveCharacterData(25f));
+		StartCoroutine(delayAutoSaveCharacterData(CommonConstants.CHARACTER_DELAY_AUTOSAVE_IN_SECONDS));
 	}
 
 	public void saveCharacterVO()
@@ -115,23 +115,23 @@ public class CharacterProxy : MonoBehaviour {
 		// A need does not decay while the matching activity runs; happiness is spared by playing,
 		// dancing or laughing.
 		if (!characterVO.isDancing) {
-			characterVO.musicPercentage -= 0.09f * difSeconds;
+			characterVO.musicPercentage -= CommonConstants.FORCE_WEAR_MUSIC_BY_SECOND * difSeconds;
 		}
 
 		if (!characterVO.isPlaying && !characterVO.isDancing && !characterVO.isLaught) {
-			characterVO.happyPercentage -= 0.06f * difSeconds;
+			characterVO.happyPercentage -= CommonConstants.FORCE_WEAR_HAPPY_BY_SECOND * difSeconds;
 		}
 
 		if (!characterVO.isShowing) {
-			characterVO.showerPercentage -= 0.03f * difSeconds;
+			characterVO.showerPercentage -= CommonConstants.FORCE_WEAR_SHOWER_BY_SECOND * difSeconds;
 		}
 
 		if (!characterVO.isEating) {
-			characterVO.hungryPercentage -= 0.09f * difSeconds;
+			characterVO.hungryPercentage -= CommonConstants.FORCE_WEAR_HUNGRY_BY_SECOND * difSeconds;
 		}
 
 		if (!characterVO.isSleeping) {
-			characterVO.sleepPercentage -= 0.06f * difSeconds;
+			characterVO.sleepPercentage -= CommonConstants.FORCE_WEAR_SLEEP_BY_SECOND * difSeconds;
 		}
 
 		// Needs never fall below 12.5 here, the same floor the remove methods use.
@@ -171,7 +171,7 @@ public class CharacterProxy : MonoBehaviour {
 		// Laughing adds a fixed amount per frame, so the gain depends on frame rate (at 60 fps
 		// about 1.2 per second).
 		if (characterVO.isLaught) {
-			characterVO.happyPercentage += 0.02f;
+			characterVO.happyPercentage += CommonConstants.FORCE_UP_LAUGHT_BY_FPS;
 		}
 
         if (characterVO.happyPercentage > 100f) {

@@ -35,11 +35,11 @@ public class CharacterVO {
 	/// </summary>
 	public DateTime dateUpdate = DateTime.MinValue;
 
-	public float musicPercentage = 100;
-	public float happyPercentage = 100;
-	public float showerPercentage = 100;
-	public float hungryPercentage = 100;
-	public float sleepPercentage = 100;
+	public float musicPercentage = CommonConstants.START_PERCENTAGE_MUSIC;
+	public float happyPercentage = CommonConstants.START_PERCENTAGE_HAPPY;
+	public float showerPercentage = CommonConstants.START_PERCENTAGE_SHOWER;
+	public float hungryPercentage = CommonConstants.START_PERCENTAGE_HUNGRY;
+	public float sleepPercentage = CommonConstants.START_PERCENTAGE_SLEEP;
 
 	public CharacterVO(){}
 }

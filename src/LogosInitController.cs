@@ -15,7 +15,7 @@ public class LogosInitController : MonoBehaviour
 
 
 	IEnumerator hideLogos(){
-		yield return new WaitForSeconds (2);
+		yield return new WaitForSeconds (CommonConstants.LOGOS_PRELOAD_DURATION_IN_SECONDS);
 		// Scene 1 loads after a fixed two-second wait; scene 1 is also what
 		// HomeGamesSection.onPressExit loads.
 		Application.LoadLevel (CommonConstants.SECTION_PRELOAD);

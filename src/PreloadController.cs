@@ -33,7 +33,7 @@ public class PreloadController : SceneSectionBase {
 
 	IEnumerator hideLogos()
 	{
-		yield return new WaitForSeconds(2f);
+		yield return new WaitForSeconds(CommonConstants.LOGOS_PRELOAD_DURATION_IN_SECONDS);
 		logosTransform.gameObject.SetActive(false);
 		StartCoroutine(launcherBall ());
 		StartCoroutine(loadAsync (CommonConstants.SECTION_BASE));

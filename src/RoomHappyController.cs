@@ -33,7 +33,7 @@ public class RoomHappyController : RoomBase {
 						// Per-frame gain is powerPercentage/600; for example, 60 adds 0.1 each
 						// frame, capped at 100 below.
 						characterVO.happyPercentage += (((selectedItemVO.powerPercentage/100f)/6f));
-						CharacterProxy.GetInstance().removeShowerPercentage(0.01f);
+						CharacterProxy.GetInstance().removeShowerPercentage(CommonConstants.FORCE_DOWN_SHOWER_WHEN_PLAY_BY_FPS);
 						if(characterVO.happyPercentage>=100){
 							characterVO.happyPercentage=100;
 						}

@@ -93,7 +93,7 @@ public class RoomMusicController : RoomBase {
 
 				// Per frame the music bar grows by 0.04, so at 60 frames per second it takes about
 				// 42 seconds to go from 0 to 100.
-				this.characterVO.musicPercentage += 0.04f;
+				this.characterVO.musicPercentage += CommonConstants.FORCE_UP_DANCING_BY_FPS;
 				// Dancing dirties the pet: 1.2 / 90 is about 0.0133 shower points per frame.
 				CharacterProxy.GetInstance().removeShowerPercentage(1.2f/float.Parse("90"));
 				if (this.characterVO.musicPercentage >= 100f) {

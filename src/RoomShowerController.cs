@@ -42,7 +42,7 @@ public class RoomShowerController : RoomBase {
 			this.characterVO.showerPercentage += this.selectedItemVO.powerPercentage / 100f;
 
 		} else {
-			this.characterVO.showerPercentage += 0.1f;
+			this.characterVO.showerPercentage += CommonConstants.FORCE_UP_SHOWER_BY_FPS;
 		}
 		// A full bar ends the shower at once, even before the drag is released, and grants 100
 		// VPPs.

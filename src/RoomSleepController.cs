@@ -69,7 +69,7 @@ public class RoomSleepController : RoomBase {
 		if (this.characterVO.isSleeping) {
 			// Grows by 0.1 per frame, so a full charge from 0 takes 1000 frames, about 17 seconds
 			// at 60 frames per second.
-			this.characterVO.sleepPercentage += 0.1f;
+			this.characterVO.sleepPercentage += CommonConstants.FORCE_UP_SLEEPING_BY_FPS;
 			if (this.characterVO.sleepPercentage >= 100f) {
 				this.characterVO.isSleeping = false;
 				this.pilaGO.SetActive (false);

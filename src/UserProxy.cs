@@ -84,7 +84,7 @@ public class UserProxy : MonoBehaviour {
 	/// Level is capped at 10.
 	/// </summary>
 	public void userLevelUp(){
-		if (userVO.level < 10) {
+		if (userVO.level < CommonConstants.USER_LEVEL_MAX) {
 			userVO.level++;
 			userVO.isPendingToShowUploadLevel = true;
 		}
@@ -139,7 +139,7 @@ public class UserProxy : MonoBehaviour {
 
 
 	public void addNewLevel(){
-		if (userVO.level >= 10) {
+		if (userVO.level >= CommonConstants.USER_LEVEL_MAX) {
 			return;
 		}
 

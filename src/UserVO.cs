@@ -18,10 +18,10 @@ using System.Collections.Generic;
 	/// <summary>
 	/// Defaults give a new profile 300 coins at level 1 with 1 vpps.
 	/// </summary>
-	public int 									coins									=300;
+	public int 									coins									=CommonConstants.START_COINS;
 	
-	public int 									level									=1;
-	public int 									vpps									=1;
+	public int 									level									=CommonConstants.START_LEVEL;
+	public int 									vpps									=CommonConstants.START_VPPS;
 	
 	/// <summary>
 	/// The XmlArray names below are the saved element names; renaming them stops existing saves
