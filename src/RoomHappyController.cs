@@ -61,7 +61,7 @@ public class RoomHappyController : RoomBase {
 				if(success){
 					// Touches stay blocked until the play animation finishes, so nothing can
 					// interrupt playing.
-					UserProxy.GetInstance().addVPPs(20);
+					UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToPlay);
 
 					// Block touches
 					baseController.blockAllTouches();

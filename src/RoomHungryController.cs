@@ -47,7 +47,7 @@ public class RoomHungryController : RoomBase {
 				UserProxy.GetInstance().useShopItemVOInArray(itemVO, UserProxy.GetInstance().userVO.arrayUserFoodsVO);
 				
 				// Actualizamos rombeguys
-				UserProxy.GetInstance().addVPPs(20);
+				UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToEatFood);
 				
 				// Sonido eating
 				SoundManager.GetInstance().PlayMusicAsync("audios/bip_eat_normal");
@@ -86,7 +86,7 @@ public class RoomHungryController : RoomBase {
 			SoundManager.GetInstance().PlaySound(audioDropItem);
 
 			// Actualizamos rombeguys
-			UserProxy.GetInstance().addVPPs(300);
+			UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToEatSpecial);
 
 			// Sonido eating
 			SoundManager.GetInstance().PlayMusicAsync("audios/bip_eat_super");

@@ -115,7 +115,7 @@ public class RoomMusicController : RoomBase {
 
 			testIfCanDanceAndLaunchAction (delegate (bool success) {
 				if(success) {
-					UserProxy.GetInstance().addVPPs(20);
+					UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToMusic);
 
 					// The default dance is loaded only when none is running, so choosing a new
 					// song keeps the current dance.
@@ -144,7 +144,7 @@ public class RoomMusicController : RoomBase {
 			Debug.Log ("Usamos un Dance : " + itemVO.id + " go: "+itemVO.animationGO);
 			this.testIfCanDanceAndLaunchAction (delegate (bool success) {
 				if(success) {
-					UserProxy.GetInstance().addVPPs(20);
+					UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToDance);
 					// With no song playing, a dance first starts the first owned music, then loads
 					// the dance; dancing and lights begin only once both are ready.
 					if (!this.isPlaySong) {

@@ -57,7 +57,7 @@ public class RoomShowerController : RoomBase {
 				SoundManager.GetInstance ().PlayMusic(this.audioBaseBackground,1f, true, false,0f);
 			});
 			SoundManager.GetInstance ().PlayMusicAsync ("audios/song_level_up", 1f, false, false, 0f);
-			UserProxy.GetInstance().addVPPs(100);
+			UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToShowerFull);
 			this.baseController.testIfPendingShowUploadLevel (); 
 		} else {
 			// The dirt sprite's alpha falls as the bar fills: 40 gives alpha 0.6, 100 would give

@@ -77,7 +77,7 @@ public class RoomSleepController : RoomBase {
 				// Touches stay blocked until the wake-up animation ends, then a pending level-up
 				// may show.
 				this.baseController.blockAllTouches ();
-				UserProxy.GetInstance ().addVPPs (100);
+				UserProxy.GetInstance ().addVPPs (CommonConstants.kVPPsDefaultToSleepFull);
 				this.despertar(delegate(bool success) {
 					this.baseController.unblockAllTouches();
 					this.baseController.testIfPendingShowUploadLevel (); 
