@@ -45,7 +45,7 @@ public class HomeGamesSection : SceneSectionBase
 		superStart();
 
 
-		SoundManager.GetInstance().PlayMusicAsync("audios/song_neutro_1");
+		SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCNeutre1);
 
 		UIPanel panel = NGUITools.GetRoot (gameObject).GetComponent<UIPanel> ();
 
@@ -58,11 +58,11 @@ public class HomeGamesSection : SceneSectionBase
 		// The category is restored from the last game played; an unknown or null key falls back to
 		// memory.
 		switch (UserProxy.GetInstance ().inGameDataVO.keyGameSelected) {
-		case "kUserGameMemory":
+		case CommonConstants.kUserGameMemory:
 			onPressCategory1();
 			buttonCategory1.GetComponent<UIToggle>().Set(true);
 			break;
-		case "kUserGamePuzzle":
+		case CommonConstants.kUserGamePuzzle:
 			onPressCategory2();
 			buttonCategory2.GetComponent<UIToggle>().Set(true);
 			break;
@@ -84,10 +84,10 @@ public class HomeGamesSection : SceneSectionBase
 		List<Sprite> arraySprites;
 
 		switch (keyGame) {
-		case "kUserGameMemory":
+		case CommonConstants.kUserGameMemory:
 			arraySprites = arraySpritesLevelsMemory;
 			break;
-		case "kUserGamePuzzle":
+		case CommonConstants.kUserGamePuzzle:
 			arraySprites = arraySpritesLevelsPuzzle;
 			break;
 		default:
@@ -248,7 +248,7 @@ public class HomeGamesSection : SceneSectionBase
 			UserProxy.GetInstance().inGameDataVO.levelGameSelected = 1;
 		}
 
-		generateScrollByKey ("kUserGameMemory");
+		generateScrollByKey (CommonConstants.kUserGameMemory);
 	}
 
 	public void onPressCategory2(){
@@ -261,7 +261,7 @@ public class HomeGamesSection : SceneSectionBase
 			UserProxy.GetInstance().inGameDataVO.levelGameSelected = 1;
 		}
 
-		generateScrollByKey ("kUserGamePuzzle");
+		generateScrollByKey (CommonConstants.kUserGamePuzzle);
 	}
 
 	public void onPressPlay(){
@@ -278,7 +278,7 @@ public class HomeGamesSection : SceneSectionBase
 
 		switch (keyGameSelected) {
 		
-		case "kUserGameMemory":
+		case CommonConstants.kUserGameMemory:
 			transitionPreloaderController.showLoader((success) => {
 				// Level 3 loads scene 6 and level 2 loads scene 5. Every other level loads scene
 				// 4, including levels above 3.
@@ -291,7 +291,7 @@ public class HomeGamesSection : SceneSectionBase
 				}
 			});
 			break;
-		case "kUserGamePuzzle":
+		case CommonConstants.kUserGamePuzzle:
 			transitionPreloaderController.showLoader((success) => {
 				if(pageScroll + 1 == 3){
 					Application.LoadLevel(CommonConstants.SECTION_GAME_PUZZLE_PLAY_LEVEL_3);

@@ -51,7 +51,7 @@ public class PopupListGamesV2 : MonoBehaviour {
 	}
 
 	private void Start() {
-		SoundManager.GetInstance().PlayMusicAsync("audios/song_neutro_1");
+		SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCNeutre1);
 
 		UIPanel panelRoot = NGUITools.GetRoot(this.gameObject).GetComponent<UIPanel>();
 
@@ -80,11 +80,11 @@ public class PopupListGamesV2 : MonoBehaviour {
 		List<Sprite> arraySprites = null;
 
 		switch (keyGame) {
-			case "kUserGameMemory": {
+			case CommonConstants.kUserGameMemory: {
 				arraySprites	= arraySpritesLevelsMemory;
 			} break;
 
-			case "kUserGamePuzzle": {
+			case CommonConstants.kUserGamePuzzle: {
 				arraySprites	= arraySpritesLevelsPuzzle;
 			} break;
 
@@ -201,7 +201,7 @@ public class PopupListGamesV2 : MonoBehaviour {
 		if (buttonCategory1.GetComponent<UIToggle>().value == true) 	return;
 
 		UserProxy.GetInstance().inGameDataVO.levelGameSelected = 1;
-		generateScrollByKey("kUserGameMemory");
+		generateScrollByKey(CommonConstants.kUserGameMemory);
 	}
 
 	public void onPressCategory2() {
@@ -209,7 +209,7 @@ public class PopupListGamesV2 : MonoBehaviour {
 		if (buttonCategory2.GetComponent<UIToggle>().value == true) 	return;
 
 		UserProxy.GetInstance().inGameDataVO.levelGameSelected = 1;
-		generateScrollByKey("kUserGamePuzzle");
+		generateScrollByKey(CommonConstants.kUserGamePuzzle);
 	}
 	#endregion CATEGORIA BUTTONS
 
@@ -224,10 +224,10 @@ public class PopupListGamesV2 : MonoBehaviour {
 		UserProxy.GetInstance().inGameDataVO.keyGameSelected	= keyGameSelected;
 
 		switch (keyGameSelected) {
-			case "kUserGameMemory": {
+			case CommonConstants.kUserGameMemory: {
 				if (callbackOnMemory != null) callbackOnMemory();
 			} break;
-			case "kUserGamePuzzle": {
+			case CommonConstants.kUserGamePuzzle: {
 				if (callbackOnPuzzle != null) callbackOnPuzzle();
 			} break;
 			default: {

@@ -64,7 +64,7 @@ public class PopupShop : MonoBehaviour {
 	// METODOS
 
 	private void Start() {
-		SoundManager.GetInstance().PlayMusicAsync("audios/song_alegre_4");
+		SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCAllegre4);
 
 		UIPanel panelRoot = NGUITools.GetRoot(this.gameObject).GetComponent<UIPanel>();
 
@@ -75,7 +75,7 @@ public class PopupShop : MonoBehaviour {
 		// Comprobamos si es el tutorial inicial
 		if (UserProxy.GetInstance().userVO.isShowTutorialShop == false) {
 			isTutorialMode	= true;
-			roomName		= "hungry";
+			roomName		= CommonConstants.kRoomNameHungry;
 		}
 		// buscamos partes criticas
 		gridController = grid.GetComponent<UICenterOnChild>();
@@ -103,22 +103,22 @@ public class PopupShop : MonoBehaviour {
 		// The list is generated here and again through onPressCategory; categories 1 and 5 skip
 		// the second build only if their toggle is already on.
 		switch (roomName) {
-			case "music": {
+			case CommonConstants.kRoomNameMusic: {
 				generateScrollByShopItemVO(ShopProxy.GetInstance().arrayShopMusicsVO);
 				onPressCategory1();
 				buttonCategory1.GetComponent<UIToggle>().Set(true);
 			} break;
-			case "happy": {
+			case CommonConstants.kRoomNameHappy: {
 				generateScrollByShopItemVO(ShopProxy.GetInstance().arrayShopToysVO);
 				onPressCategory3();
 				buttonCategory3.GetComponent<UIToggle>().Set(true);
 			} break;
-			case "shower": {
+			case CommonConstants.kRoomNameShower: {
 				generateScrollByShopItemVO(ShopProxy.GetInstance().arrayShopShowersVO);
 				onPressCategory6();
 				buttonCategory6.GetComponent<UIToggle>().Set(true);
 			} break;
-			case "hungry": {
+			case CommonConstants.kRoomNameHungry: {
 				generateScrollByShopItemVO(ShopProxy.GetInstance().arrayShopFoodsVO);
 				onPressCategory5();
 				buttonCategory5.GetComponent<UIToggle>().Set(true);

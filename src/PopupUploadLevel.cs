@@ -46,8 +46,8 @@ public class PopupUploadLevel : MonoBehaviour {
 		// closes.
 		string prevAnimationPrefabName = bipController.prevAnimationPrefabName;
 		bool prevAnimationIsLoop = bipController.prevAnimationIsLoop;
-		bipController.activateAnimByPrefab("bip_dance_2", false);
-		SoundManager.GetInstance().PlayMusicAsync("audios/song_level_up", 1f, false, false, 0f);
+		bipController.activateAnimByPrefab(CommonConstants.kAnimationDance2, false);
+		SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCLevelUP, 1f, false, false, 0f);
 
 		// Visible
 		this.gameObject.SetActive(true);

@@ -41,9 +41,9 @@ public class RoomHappyController : RoomBase {
 						if(!characterVO.isSitDown){
 							// Sits the pet back down after an interruption; isSitDown is set only
 							// once the sit animation finishes.
-							baseController.bipController.activateAnimByPrefabAsync("bip_sitdown", false, delegate(bool success2) {
+							baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDown, false, delegate(bool success2) {
 								characterVO.isSitDown = true;
-								baseController.bipController.activateAnimByPrefabAsync("bip_sitdown_idle", true);
+								baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDownIdle, true);
 							});
 						}
 					}
@@ -55,7 +55,7 @@ public class RoomHappyController : RoomBase {
 	public override void useObject(ShopItemVOBase itemVO){
 		SoundManager.GetInstance().PlaySound(audioDropItem); 
 		switch (itemVO.action) {
-		case "toy" :
+		case CommonConstants.kActionItemShopToy :
 			Debug.Log("Usamos un juguete : "+itemVO.name);
 			testIfCanPlayAndLaunchAction(delegate(bool success) {
 				if(success){
@@ -70,9 +70,9 @@ public class RoomHappyController : RoomBase {
 					characterVO.isPlaying = true;
 					
 					objectsButtonsGroup.unselectAll();
-					baseController.bipController.activateAnimByPrefabAsync("bip_sitdown_play", false, delegate(bool finish) {
+					baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDownPlay, false, delegate(bool finish) {
 						characterVO.isPlaying = false;
-						baseController.bipController.activateAnimByPrefabAsync("bip_sitdown_idle", true);
+						baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDownIdle, true);
 
 						SoundManager.GetInstance().PlayMusic(audioBaseBackground);
 
@@ -90,7 +90,7 @@ public class RoomHappyController : RoomBase {
 					},delegate(BipAnim bipAnim) {
 						// Runs when the animation loads: the toy sprite is attached and the
 						// playing song starts.
-						SoundManager.GetInstance().PlayMusicAsync("audios/song_playing", 1f, false, false, 1f);
+						SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCPlaying, 1f, false, false, 1f);
 						SpriteRenderer sr = bipAnim.objAssociatedTransform.GetComponent<SpriteRenderer>();
 						sr.sprite = Resources.Load<Sprite>(itemVO.object3dSrc);
 					});
@@ -125,21 +125,21 @@ public class RoomHappyController : RoomBase {
 			}
 			characterVO.isPlaying = false;
 			characterVO.isSitDown = false;
-			baseController.bipController.activateAnimByPrefabAsync ("bip_shower_bad_negative", false, delegate(bool success) {});
+			baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationShowerBadNegative, false, delegate(bool success) {});
 		} else if (baseController.bipController.isSleepBad) {
 			if (action != null) {
 				action (false);
 			}
 			characterVO.isPlaying = false;
 			characterVO.isSitDown = false;
-			baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative", false, delegate(bool success) {});
+			baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative, false, delegate(bool success) {});
 		} else if (baseController.bipController.isHungryBad) {
 			if (action != null) {
 				action (false);
 			}
 			characterVO.isPlaying = false;
 			characterVO.isSitDown = false;
-			baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative", false, delegate(bool success) {});
+			baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative, false, delegate(bool success) {});
 		} else {
 			if (action != null) {
 				action (true);
@@ -153,17 +153,17 @@ public class RoomHappyController : RoomBase {
 		// callbacks fire at once.
 		if(!baseController.bipController.isShowerBad && !baseController.bipController.isSleepBad && !baseController.bipController.isHungryBad){
 			baseController.showCircleLoader();
-			baseController.bipController.onlyLoadInCacheBipAnims (new string[]{"bip_sitdown", "bip_sitdown_idle", "bip_sitdown_play", "bip_situp"}, delegate(bool success) {
+			baseController.bipController.onlyLoadInCacheBipAnims (new string[]{CommonConstants.kAnimationSitDown, CommonConstants.kAnimationSitDownIdle, CommonConstants.kAnimationSitDownPlay, CommonConstants.kAnimationSitUp}, delegate(bool success) {
 				SoundManager.GetInstance().onlyLoadInCacheAudios(new string[]{
-					"audios/song_playing"
+					CommonConstants.kAudioSRCPlaying
 				}, delegate(bool success2) {
 					baseController.hideCircleLoader();
 					if (preloadCallback != null) {
 						preloadCallback(true);
 					}
-					baseController.bipController.activateAnimByPrefabAsync("bip_sitdown", false, delegate(bool success3) {
+					baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDown, false, delegate(bool success3) {
 						characterVO.isSitDown = true;
-						baseController.bipController.activateAnimByPrefabAsync("bip_sitdown_idle", true);
+						baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitDownIdle, true);
 						if (callback != null) {
 							callback(true);
 						}
@@ -181,7 +181,7 @@ public class RoomHappyController : RoomBase {
 	}
 	public override void toHide(System.Action<bool> callback){
 		if (characterVO.isSitDown) {
-			baseController.bipController.activateAnimByPrefabAsync("bip_situp", false, delegate(bool success) {
+			baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSitUp, false, delegate(bool success) {
 				characterVO.isSitDown = false;
 				if (callback != null) {
 					callback(true);

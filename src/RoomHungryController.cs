@@ -38,7 +38,7 @@ public class RoomHungryController : RoomBase {
 
 	public override void useObject(ShopItemVOBase itemVO){
 		switch (itemVO.action) {
-		case "food" :
+		case CommonConstants.kActionItemShopFood :
 			Debug.Log("Usamos una comida : "+itemVO.name);
 			// Food dropped without an accepted drag does nothing.
 			if(isSeeFood){
@@ -50,7 +50,7 @@ public class RoomHungryController : RoomBase {
 				UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToEatFood);
 				
 				// Sonido eating
-				SoundManager.GetInstance().PlayMusicAsync("audios/bip_eat_normal");
+				SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCEatNormal);
 				SoundManager.GetInstance().PlaySound(audioDropItem);
 
 				// Block touches
@@ -62,7 +62,7 @@ public class RoomHungryController : RoomBase {
 				// Hunger is added immediately; the animation that follows is only visual.
 				CharacterProxy.GetInstance().addHungryPercentage(itemVO.powerPercentage);
 				
-				baseController.bipController.activateAnimByPrefabAsync("bip_eatnormal", false, delegate(bool finish) {
+				baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationEatNormal, false, delegate(bool finish) {
 					characterVO.isEating = false;
 
 					// Unblock touches
@@ -77,7 +77,7 @@ public class RoomHungryController : RoomBase {
 			}
 			break;
 		// Specials skip the need checks and isSeeFood, so they work even when the pet is dirty.
-		case "special" :
+		case CommonConstants.kActionItemShopSpecial :
 			Debug.Log("Usamos un Special : "+itemVO.name);
 
 			// Guardamos en BBDD el item gastado
@@ -89,7 +89,7 @@ public class RoomHungryController : RoomBase {
 			UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToEatSpecial);
 
 			// Sonido eating
-			SoundManager.GetInstance().PlayMusicAsync("audios/bip_eat_super");
+			SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCEatSpecial);
 			
 			// Block touches
 			baseController.blockAllTouches();
@@ -131,7 +131,7 @@ public class RoomHungryController : RoomBase {
 					break;
 			}
 			
-			baseController.bipController.activateAnimByPrefabAsync("bip_eatspecial", false, delegate(bool finish) {
+			baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationEatSpecial, false, delegate(bool finish) {
 				characterVO.isEating = false;
 				// Unblock touches
 				baseController.unblockAllTouches();
@@ -151,17 +151,17 @@ public class RoomHungryController : RoomBase {
 			return;
 		}
 		switch (itemVO.action) {
-		case "food" :
+		case CommonConstants.kActionItemShopFood :
 			testIfCanEatAndLaunchAction(delegate(bool success) {
 				if(success){
 					isSeeFood = true;
-					baseController.bipController.activateAnimByPrefabAsync("bip_seefood", true);
+					baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSeeFood, true);
 				}
 			});
 			break;
-		case "special" :
+		case CommonConstants.kActionItemShopSpecial :
 			isSeeFood = true;
-			baseController.bipController.activateAnimByPrefabAsync("bip_seefood", true);
+			baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationSeeFood, true);
 			break;
 		}
 	}
@@ -178,7 +178,7 @@ public class RoomHungryController : RoomBase {
 			if (action != null) {
 				action(false);
 			}
-			baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative", false, delegate(bool success) {
+			baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative, false, delegate(bool success) {
 				baseController.unblockAllTouches();
 			});
 		}else if (baseController.bipController.isShowerBad) {
@@ -187,7 +187,7 @@ public class RoomHungryController : RoomBase {
 			if (action != null) {
 				action(false);
 			}
-			baseController.bipController.activateAnimByPrefabAsync ("bip_shower_bad_negative", false, delegate(bool success) {
+			baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationShowerBadNegative, false, delegate(bool success) {
 				baseController.unblockAllTouches();
 			});
 		}else{
@@ -204,10 +204,10 @@ public class RoomHungryController : RoomBase {
 		// if the user owns any.
 		if(!baseController.bipController.isShowerBad){
 			baseController.showCircleLoader();
-			baseController.bipController.onlyLoadInCacheBipAnims (new string[]{"bip_seefood", "bip_eatnormal", "bip_eatspecial"}, delegate(bool success) {
+			baseController.bipController.onlyLoadInCacheBipAnims (new string[]{CommonConstants.kAnimationSeeFood, CommonConstants.kAnimationEatNormal, CommonConstants.kAnimationEatSpecial}, delegate(bool success) {
 				SoundManager.GetInstance().onlyLoadInCacheAudios (new string[]{
-					"audios/bip_eat_normal",
-					"audios/bip_eat_super"
+					CommonConstants.kAudioSRCEatNormal,
+					CommonConstants.kAudioSRCEatSpecial
 				}, delegate(bool success2) {
 					baseController.hideCircleLoader();
 					if (preloadCallback != null) {
@@ -221,8 +221,8 @@ public class RoomHungryController : RoomBase {
 		}else{
 			if(UserProxy.GetInstance().userVO.arrayUserSpecialsVO.Count>0){
 				baseController.showCircleLoader();
-				baseController.bipController.onlyLoadInCacheBipAnims (new string[]{"bip_seefood", "bip_eatspecial"}, delegate(bool success) {
-					SoundManager.GetInstance ().onlyLoadInCacheAudios (new string[]{"audios/bip_eat_super"}, delegate(bool success2) {
+				baseController.bipController.onlyLoadInCacheBipAnims (new string[]{CommonConstants.kAnimationSeeFood, CommonConstants.kAnimationEatSpecial}, delegate(bool success) {
+					SoundManager.GetInstance ().onlyLoadInCacheAudios (new string[]{CommonConstants.kAudioSRCEatSpecial}, delegate(bool success2) {
 						baseController.hideCircleLoader ();
 						if (preloadCallback != null) {
 							preloadCallback (true);
@@ -252,7 +252,7 @@ public class RoomHungryController : RoomBase {
 		// Laughing on touch only happens when no need is bad.
 		if(!baseController.bipController.isShowerBad && !baseController.bipController.isSleepBad && !baseController.bipController.isHungryBad){
 			characterVO.isLaught = true;
-			baseController.bipController.activateAnimByPrefab("bip_laught", true);
+			baseController.bipController.activateAnimByPrefab(CommonConstants.kAnimationLaught, true);
 		}else{
 			characterVO.isLaught = false;
 		}

@@ -110,7 +110,7 @@ public class RoomMusicController : RoomBase {
 	public override void useObject(ShopItemVOBase itemVO){
 		SoundManager.GetInstance ().PlaySound(this.audioDropItem,1f,1f);
 		switch (itemVO.action) {
-		case "music":
+		case CommonConstants.kActionItemShopMusic:
 			Debug.Log ("Usamos una música: " + itemVO.name +" file: " + itemVO.actionMusic);
 
 			testIfCanDanceAndLaunchAction (delegate (bool success) {
@@ -120,8 +120,8 @@ public class RoomMusicController : RoomBase {
 					// The default dance is loaded only when none is running, so choosing a new
 					// song keeps the current dance.
 					if (!this.characterVO.isDancing) {
-						this.lastDanceAnimationLoaded = "bip_dance_1";
-						this.baseController.bipController.activateAnimByPrefabAsync ("bip_dance_1", true);
+						this.lastDanceAnimationLoaded = CommonConstants.kAnimationDance1;
+						this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationDance1, true);
 						this.characterVO.isDancing = true;
 					}
 					// Touches stay blocked and the loader shows until the song has loaded, which
@@ -140,7 +140,7 @@ public class RoomMusicController : RoomBase {
 				}
 			});
 			break;
-		case "dance":
+		case CommonConstants.kActionItemShopDance:
 			Debug.Log ("Usamos un Dance : " + itemVO.id + " go: "+itemVO.animationGO);
 			this.testIfCanDanceAndLaunchAction (delegate (bool success) {
 				if(success) {
@@ -197,9 +197,9 @@ public class RoomMusicController : RoomBase {
 	*/
 	public override void initDragObject(ShopItemVOBase itemVO){	
 		switch (itemVO.action) {
-		case "music":
+		case CommonConstants.kActionItemShopMusic:
 			break;
-		case "dance":
+		case CommonConstants.kActionItemShopDance:
 			break;
 		}
 	}
@@ -241,7 +241,7 @@ public class RoomMusicController : RoomBase {
 			} else {
 				SoundManager.GetInstance ().PlayMusic(this.audioBaseBackground,1, true, true,0f);
 			}
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_shower_bad_negative",false,delegate (bool success) {});
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationShowerBadNegative,false,delegate (bool success) {});
 		}else if (this.baseController.bipController.isSleepBad) {
 			this.characterVO.isDancing = false;
 			if (action != null) {
@@ -261,7 +261,7 @@ public class RoomMusicController : RoomBase {
 			} else {
 				SoundManager.GetInstance ().PlayMusic(this.audioBaseBackground,1, true, true,0f);
 			}
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative",false,delegate (bool success) {});
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative,false,delegate (bool success) {});
 		}else if (this.baseController.bipController.isHungryBad) {
 			this.characterVO.isDancing = false;
 			if (action != null) {
@@ -281,7 +281,7 @@ public class RoomMusicController : RoomBase {
 			} else {
 				SoundManager.GetInstance ().PlayMusic(this.audioBaseBackground,1, true, true,0f);
 			}
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative",false,delegate (bool success) {});
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative,false,delegate (bool success) {});
 		}else {
 			if (action != null) {
 				action (true);
@@ -325,7 +325,7 @@ public class RoomMusicController : RoomBase {
 		this.testIfCanDanceAndLaunchAction (delegate(bool success) {
 			if (success) {
 				this.characterVO.isLaught = true;
-				this.baseController.bipController.activateAnimByPrefab ("bip_laught");;
+				this.baseController.bipController.activateAnimByPrefab (CommonConstants.kAnimationLaught);;
 			}else {
 				this.characterVO.isLaught = false;
 			}

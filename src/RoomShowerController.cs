@@ -29,7 +29,7 @@ public class RoomShowerController : RoomBase {
 		// After a good wash the pet keeps the happy idle until touched again.
 		if (!this.characterVO.isShowing) {
 			if (this.isFeliz && !this.baseController.bipController.isTouchingBip) {
-				this.baseController.bipController.activateAnimByPrefabAsync ("bip_idle_good", true);
+				this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationIdleGood, true);
 			} else {
 				this.baseController.bipController.testIdleCharacter (false);
 			}
@@ -51,12 +51,12 @@ public class RoomShowerController : RoomBase {
 			this.characterVO.showerPercentage = 100f;
 			this.characterVO.isShowing = false;
 			this.baseController.blockAllTouches();
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_dance_1", false, delegate (bool success) {
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationDance1, false, delegate (bool success) {
 				this.isFeliz = true;
 				this.baseController.unblockAllTouches();
 				SoundManager.GetInstance ().PlayMusic(this.audioBaseBackground,1f, true, false,0f);
 			});
-			SoundManager.GetInstance ().PlayMusicAsync ("audios/song_level_up", 1f, false, false, 0f);
+			SoundManager.GetInstance ().PlayMusicAsync (CommonConstants.kAudioSRCLevelUP, 1f, false, false, 0f);
 			UserProxy.GetInstance().addVPPs(CommonConstants.kVPPsDefaultToShowerFull);
 			this.baseController.testIfPendingShowUploadLevel (); 
 		} else {
@@ -72,11 +72,11 @@ public class RoomShowerController : RoomBase {
 	*/
 	public override void useObject(ShopItemVOBase itemVO){
 		switch (itemVO.action) {
-		case "shower":
+		case CommonConstants.kActionItemShopShower:
 			Debug.Log ("Usamos un shower : "+itemVO.name);
 			this.selectedItemVO = itemVO;
 			break;
-		case "dance":
+		case CommonConstants.kActionItemShopDance:
 			Debug.Log ("Usamos un Dance : "+itemVO.name);
 			break;
 		}
@@ -91,8 +91,8 @@ public class RoomShowerController : RoomBase {
 		this.testIfCanShowerAndLaunchAction (delegate(bool success) {
 			if (success) {
 				this.isFeliz = false;
-				SoundManager.GetInstance ().PlayMusicAsync ("audios/song_shower", 1f, true, false, 0f);
-				this.baseController.bipController.activateAnimByPrefabAsync ("bip_shower", true, null
+				SoundManager.GetInstance ().PlayMusicAsync (CommonConstants.kAudioSRCShowing, 1f, true, false, 0f);
+				this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationShower, true, null
 					, delegate (BipAnim bipAnim) {
 						this.isInitShower = true;
 						this.showerAnim = bipAnim;
@@ -134,9 +134,9 @@ public class RoomShowerController : RoomBase {
 
 		this.characterVO.isShowing = false;
 		if (this.characterVO.showerPercentage >= 70f) {
-			SoundManager.GetInstance ().PlayMusicAsync ("audios/song_level_up", 1f, false, false, 0f);
+			SoundManager.GetInstance ().PlayMusicAsync (CommonConstants.kAudioSRCLevelUP, 1f, false, false, 0f);
 			this.baseController.blockAllTouches();
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_dance_1", false, delegate (bool success) {
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationDance1, false, delegate (bool success) {
 				this.isFeliz = true;
 				this.baseController.unblockAllTouches();
 				SoundManager.GetInstance ().PlayMusic (this.audioBaseBackground, 1f, true, false, 0f);
@@ -161,7 +161,7 @@ public class RoomShowerController : RoomBase {
 			if (action != null) {
 				action (false);
 			}
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative_extended",false,
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegativeExtended,false,
 				delegate(bool success) {
 					characterVO.isShowing = false;
 				}
@@ -182,11 +182,11 @@ public class RoomShowerController : RoomBase {
 		if (this.baseController.bipController.isShowerBad && !isInitShower) {
 			baseController.showCircleLoader ();
 			baseController.bipController.onlyLoadInCacheBipAnims (
-				new string[]{"bip_shower","bip_dance_1"},
+				new string[]{CommonConstants.kAnimationShower,CommonConstants.kAnimationDance1},
 				delegate (bool success) {
 					SoundManager.GetInstance().onlyLoadInCacheAudios(new string[]{
-						"audios/song_level_up",
-						"audios/song_shower"
+						CommonConstants.kAudioSRCLevelUP,
+						CommonConstants.kAudioSRCShowing
 					},
 						delegate (bool success2) {
 							baseController.hideCircleLoader ();
@@ -197,7 +197,7 @@ public class RoomShowerController : RoomBase {
 			);
 		}else {
 			this.baseController.bipController.isActiveAnimationTouches = true;
-			this.baseController.bipController.onlyLoadInCacheBipAnims (new string[]{"bip_generic_negative_extended"}
+			this.baseController.bipController.onlyLoadInCacheBipAnims (new string[]{CommonConstants.kAnimationGenericNegativeExtended}
 				,null);
 			if(preloadCallback!=null){ preloadCallback (true); }
 			if(callback!=null){ callback (true); }
@@ -217,7 +217,7 @@ public class RoomShowerController : RoomBase {
 		// Laughing is allowed when nothing is bad, or always after a good wash.
 		if (!this.baseController.bipController.isShowerBad && !this.baseController.bipController.isSleepBad && !this.baseController.bipController.isHungryBad || isFeliz) {
 			this.characterVO.isLaught = true;
-			this.baseController.bipController.activateAnimByPrefab ("bip_laught");;
+			this.baseController.bipController.activateAnimByPrefab (CommonConstants.kAnimationLaught);;
 		}else {
 			this.characterVO.isLaught = false;
 		}

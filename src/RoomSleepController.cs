@@ -108,7 +108,7 @@ public class RoomSleepController : RoomBase {
 
 	private void mandarCama(Action<bool> callback = null){
 		this.baseController.blockAllTouches();
-		this.baseController.bipController.activateAnimByPrefabAsync ("bip_gotobed", false, delegate (bool success) {
+		this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGotoBed, false, delegate (bool success) {
 
 			this.pilaGO.SetActive (true);
 			this.pilaGO.transform.localScale = new Vector3(1,1,1);
@@ -118,16 +118,16 @@ public class RoomSleepController : RoomBase {
 			this.baseController.unblockAllTouches();
 			this.characterVO.isSleeping = true;
 			this.lightOff ();
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_sleep", true);
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationSleeping, true);
 			if (callback != null) {callback (true);}
-			SoundManager.GetInstance().PlayMusicAsync("audios/song_sleeping",1f,true,true,0f);
+			SoundManager.GetInstance().PlayMusicAsync(CommonConstants.kAudioSRCSleeping,1f,true,true,0f);
 		});
 	}
 
 	private void despertar(Action<bool> callback = null){
 		this.lightOn ();
 		SoundManager.GetInstance().PlayMusic(this.audioBaseBackground,1f,true,true);
-		this.baseController.bipController.activateAnimByPrefabAsync("bip_outbed", false,
+		this.baseController.bipController.activateAnimByPrefabAsync(CommonConstants.kAnimationOutBed, false,
 			delegate(bool success) {
 				// Clearing loadingComplete lets the pet go back to bed if it becomes tired again.
 				this.loadingComplete = false;
@@ -145,13 +145,13 @@ public class RoomSleepController : RoomBase {
 		if (this.baseController.bipController.isShowerBad) {
 			if (preloadCallback != null) {preloadCallback (true);}
 			StartCoroutine (counterToTestBed());
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_shower_bad_negative",false,delegate (bool success) {
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationShowerBadNegative,false,delegate (bool success) {
 				if (callback != null) {callback (true);}
 			});
 		}else if(!this.baseController.bipController.isSleepBad) {
 			if (preloadCallback != null) {preloadCallback (true);}
 			StartCoroutine (counterToTestBed());
-			this.baseController.bipController.activateAnimByPrefabAsync ("bip_generic_negative",false,delegate (bool success) {
+			this.baseController.bipController.activateAnimByPrefabAsync (CommonConstants.kAnimationGenericNegative,false,delegate (bool success) {
 				if (callback != null) {callback (true);}
 			});
 		} else {
@@ -188,7 +188,7 @@ public class RoomSleepController : RoomBase {
 		this.baseController.showCircleLoader ();
 
 		baseController.bipController.onlyLoadInCacheBipAnims (
-			new string[]{"bip_sleep","bip_gotobed","bip_outbed"},
+			new string[]{CommonConstants.kAnimationSleeping,CommonConstants.kAnimationGotoBed,CommonConstants.kAnimationOutBed},
 			delegate(bool complete) {
 
 				this.baseController.hideCircleLoader();
@@ -206,7 +206,7 @@ public class RoomSleepController : RoomBase {
 	public override void onDownBip(){
 		if(!this.baseController.bipController.isShowerBad && !this.baseController.bipController.isSleepBad && !this.baseController.bipController.isHungryBad && !this.characterVO.isSleeping){
 			this.characterVO.isLaught = true;
-			this.baseController.bipController.activateAnimByPrefab ("bip_laught");;
+			this.baseController.bipController.activateAnimByPrefab (CommonConstants.kAnimationLaught);;
 		}else {
 			this.characterVO.isLaught = false;
 		}

@@ -227,22 +227,22 @@ public class UserProxy : MonoBehaviour {
 		List<ShopItemVOBase> array = null;
 
 		switch (itemVO.action) {
-			case "music":
+			case CommonConstants.kActionItemShopMusic:
 				array = userVO.arrayUserMusicsVO;
 				break;
-			case "dance":
+			case CommonConstants.kActionItemShopDance:
 				array = userVO.arrayUserDancesVO;
 				break;
-			case "toy":
+			case CommonConstants.kActionItemShopToy:
 				array = userVO.arrayUserToysVO;
 				break;
-			case "special":
+			case CommonConstants.kActionItemShopSpecial:
 				array = userVO.arrayUserSpecialsVO;
 				break;
-			case "food":
+			case CommonConstants.kActionItemShopFood:
 				array = userVO.arrayUserFoodsVO;
 				break;
-			case "shower":
+			case CommonConstants.kActionItemShopShower:
 				array = userVO.arrayUserShowersVO;
 				break;
 		}
@@ -278,14 +278,14 @@ public class UserProxy : MonoBehaviour {
 
 		MiniGameVO memoryGame = new MiniGameVO();
 		memoryGame.id = 0;
-		memoryGame.name = "kUserGameMemory";
+		memoryGame.name = CommonConstants.kUserGameMemory;
 		// Each mini-game keeps three score slots, one per level.
 		memoryGame.levelsPuntuations = new List<GamePuntuationVO>{new GamePuntuationVO(), new GamePuntuationVO(), new GamePuntuationVO()};
 		userVO.arrayGames.Add(memoryGame);
 
 		MiniGameVO puzzleGame = new MiniGameVO();
 		puzzleGame.id = 1;
-		puzzleGame.name = "kUserGamePuzzle";
+		puzzleGame.name = CommonConstants.kUserGamePuzzle;
 		puzzleGame.levelsPuntuations = new List<GamePuntuationVO>{new GamePuntuationVO(), new GamePuntuationVO(), new GamePuntuationVO() };
 		userVO.arrayGames.Add(puzzleGame);
 	}
