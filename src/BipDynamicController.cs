@@ -222,7 +222,7 @@ public class BipDynamicController : MonoBehaviour {
 		if (prefab == null) {
 			return null;
 		}
-		GameObject go = Instantiate (prefab) as GameObject;
+		GameObject go = Instantiate (prefab);
 		go.name = prefabName;
 		go.transform.parent = transform;
 		go.transform.localPosition = prefab.transform.localPosition;

@@ -57,7 +57,7 @@ public class ContentItemsController : MonoBehaviour {
 			if (itemVO.consumable && itemVO.count <= 0) {
 				continue;
 			}
-			Transform itemGO = Instantiate (templateItem.transform) as Transform;
+			Transform itemGO = Instantiate (templateItem.transform);
 			itemGO.parent = grid.transform;
 			itemGO.localScale = new Vector3 (1, 1, 0);
 			itemGO.gameObject.name = "item_" + itemVO.id;

@@ -23,7 +23,7 @@ public class GameMemoryHomeController : SceneSectionBase {
 	}
 
 	public void onPressSettings() {
-		Transform popup = (Transform)Instantiate (popupSettings, this.contentPopups.position, this.contentPopups.rotation);
+		Transform popup = Instantiate (popupSettings, this.contentPopups.position, this.contentPopups.rotation);
 		popup.parent = this.contentPopups;
 		popup.localScale = new Vector3 (1, 1, 0);
 	}

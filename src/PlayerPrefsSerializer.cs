@@ -41,7 +41,7 @@ public class PlayerPrefsSerializer {
 		string str = System.Text.Encoding.UTF8.GetString(b);
 
 
-		StringReader stringReader = new StringReader(str.ToString());
+		StringReader stringReader = new StringReader(str);
 
 		XmlReaderSettings readerSettings = new XmlReaderSettings();
 		// A null resolver stops the XML reader from fetching external resources while parsing.

@@ -29,8 +29,6 @@ public class PopupGameFinish : MonoBehaviour
 
 	void Start ()
 	{
-		UI2DSprite uiWindow = window.GetComponent<UI2DSprite> ();
-		
 		animaIn ();
 	}
 	

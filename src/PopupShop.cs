@@ -319,7 +319,7 @@ public class PopupShop : MonoBehaviour {
 						shopItemSelected.transformToState(ShopItemSimple.kStateShopItem.kStateShopItemBuyed);
 					}
 					updateScrollItems();
-					if (callbackWhenBuy != null) callbackWhenBuy(shopItemSelected.itemVO as ShopItemVOBase);
+					if (callbackWhenBuy != null) callbackWhenBuy(itemVO);
 					// The first successful purchase ends the tutorial.
 					if (isTutorialMode) hideTutorialMode();
 				}

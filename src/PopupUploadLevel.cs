@@ -79,7 +79,7 @@ public class PopupUploadLevel : MonoBehaviour {
 			float proximedPosX = 0f;
 			float marginBetweenItems = 70;
 			foreach (ShopItemVOBase shopItemVO in arrayItemsVOInNewLevel) {
-				Transform newItemGrid = Instantiate(templateItemGrid) as Transform;
+				Transform newItemGrid = Instantiate(templateItemGrid);
 				newItemGrid.parent = contentGrid.transform;
 				newItemGrid.localPosition = Vector3.zero;
 				// z scale is 0 while x and y stay at 1.

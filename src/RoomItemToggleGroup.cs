@@ -36,7 +36,6 @@ public class RoomItemToggleGroup : MonoBehaviour {
 
 		if (roomItemSelected != null) {
 			roomItemSelected.contentItemsController.updateScrollItems ();
-			List<ShopItemVOBase> listShop = roomItemSelected.data as List<ShopItemVOBase>;
 		}
 	}
 

@@ -95,7 +95,7 @@ public class RoomMusicController : RoomBase {
 				// 42 seconds to go from 0 to 100.
 				this.characterVO.musicPercentage += CommonConstants.FORCE_UP_DANCING_BY_FPS;
 				// Dancing dirties the pet: 1.2 / 90 is about 0.0133 shower points per frame.
-				CharacterProxy.GetInstance().removeShowerPercentage(1.2f/float.Parse("90"));
+				CharacterProxy.GetInstance().removeShowerPercentage(1.2f/90f);
 				if (this.characterVO.musicPercentage >= 100f) {
 					this.characterVO.musicPercentage = 100f;
 				}

@@ -69,14 +69,14 @@ public class ShopItemVOBase
 		this.level = jsonNodeVO["level"].AsInt;
 		this.coins = jsonNodeVO["coins"].AsInt;
 		this.consumable = jsonNodeVO["consumable"].AsBool;
-		this.name = ((string)jsonNodeVO["name"]);
-		this.action = ((string)jsonNodeVO["action"]);
-		this.actionMusic = ((string)jsonNodeVO["action_music"]);
-		this.animationGO = ((string)jsonNodeVO["animation_gameobject"]);
-		this.icoSrc = ((string)jsonNodeVO["icoSrc"]);
-		this.object3dSrc = ((string)jsonNodeVO["object3dSrc"]);
+		this.name = jsonNodeVO["name"];
+		this.action = jsonNodeVO["action"];
+		this.actionMusic = jsonNodeVO["action_music"];
+		this.animationGO = jsonNodeVO["animation_gameobject"];
+		this.icoSrc = jsonNodeVO["icoSrc"];
+		this.object3dSrc = jsonNodeVO["object3dSrc"];
 		this.powerPercentage = jsonNodeVO["power_percentage"].AsFloat;
-		this.powerType = ((string)jsonNodeVO["power_type"]);
+		this.powerType = jsonNodeVO["power_type"];
 		this.isGift = jsonNodeVO["gift"].AsBool;
 
 

@@ -178,7 +178,7 @@ public class TempController : SceneSectionBase
 
 	public void launchSettings()
 	{
-		Transform popupTransform = Instantiate(popupSettings, contentPopups.position, contentPopups.rotation) as Transform;
+		Transform popupTransform = Instantiate(popupSettings, contentPopups.position, contentPopups.rotation);
 		popupTransform.parent = contentPopups;		
 		// Z scale 0 follows the same pattern as every popup instantiated under contentPopups.
 		popupTransform.localScale = new Vector3(1f, 1f, 0f);
@@ -193,7 +193,7 @@ public class TempController : SceneSectionBase
 			return;
 		}
 
-		Transform popupTransform = Instantiate(circleLoaderTransform, contentPopups.position, contentPopups.rotation) as Transform;
+		Transform popupTransform = Instantiate(circleLoaderTransform, contentPopups.position, contentPopups.rotation);
 		popupTransform.parent = contentPopups;		
 		popupTransform.localScale = new Vector3(1f, 1f, 0f);
 		circleLoaderController = popupTransform.GetComponent<CircleLoaderController>();
@@ -231,7 +231,7 @@ public class TempController : SceneSectionBase
 		bipController.gameObject.SetActive(false);
 
 		pause();
-		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation) as Transform;
+		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation);
 		popupTransform.parent = contentPopups;		
 		popupTransform.localScale = new Vector3(1f, 1f, 0f);
 		PopupListGamesV2 controller = popupTransform.GetComponent<PopupListGamesV2>();
@@ -325,7 +325,7 @@ public class TempController : SceneSectionBase
 		hideCircleLoader();
 
 		pause();
-		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation) as Transform;
+		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation);
 		popupTransform.parent = contentPopups;		
 		popupTransform.localScale = new Vector3(1f, 1f, 0f);
 		PopupShop controller = popupTransform.GetComponent<PopupShop>();
@@ -405,10 +405,10 @@ public class TempController : SceneSectionBase
 		hideCircleLoader();
 
 		pause();
-		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation) as Transform;
+		Transform popupTransform = Instantiate((request.asset as GameObject).transform, contentPopups.position, contentPopups.rotation);
 		popupTransform.parent = contentPopups;		
 		popupTransform.localScale = new Vector3(1f, 1f, 0f);
-		PopupUploadLevel controller = (popupTransform as Transform).GetComponent<PopupUploadLevel>();
+		PopupUploadLevel controller = popupTransform.GetComponent<PopupUploadLevel>();
 		controller.headerUserModuleController = headerUserModuleController;
 		controller.bipController = bipController;
 		controller.callbackOnExit += onExitUploadLevel;
