@@ -180,7 +180,7 @@ public class ZZZsController : MonoBehaviour {
 		stopNotes (null);
 	}
 
-	public void stopNotes(Action pepe) {
+	public void stopNotes(Action callback) {
 		// isBlock is set and the stop counted before the null check, so pending launchBig chains
 		// stop even if notes were never launched, or launched again before their next check.
 		isBlock = true;
@@ -194,8 +194,8 @@ public class ZZZsController : MonoBehaviour {
 		}
 		arrayBigTemplates.AddRange (arrayBigSO);
 		arrayBigSO = new List<ZZZSO> ();
-		if (pepe != null) {
-			pepe.Invoke ();
+		if (callback != null) {
+			callback.Invoke ();
 		}
 	}
 
